@@ -1,90 +1,140 @@
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 
 namespace MelleLor
 {
     /// <summary>
-    /// Linear undo history of list snapshots. Slot 0 is an empty starting state and current_state
-    /// points at the active snapshot.
+    /// Fixed-size ring of list edits with the newest at operations[0]; Undo rotates the top to the
+    /// end and Redo rotates it back.
     /// </summary>
     class UndoRedo
     {
-        public struct UndoRedoItem
+        public class UndoRedoItem
         {
-            public ListViewItem[] item_array;
-            public int selected_index;
-            public UndoRedoItem(ListViewItem[] arr, int index)
+            public ListViewItem[] item;
+            protected int index;
+            public UndoRedoItem(ListViewItem[] it, int ind)
             {
-                // Only the array is cloned; the ListViewItem objects inside are shared with the
-                // list.
-                item_array = (ListViewItem[])arr.Clone();
-                selected_index = index;
+                this.index = ind;
+                this.item = it;
+            }
+            public int Index { get { return index; } }
+        }
+
+        const int STACK_UNDOREDO_LEN = 16;
+
+        UndoRedoItem[] operations;
+        private int operations_count;
+        private int undo_count, redo_count;
+
+        public bool CanUndo
+        {
+            get
+            {
+                // One undo step is held back: CanUndo needs at least two recorded operations, so
+                // the first pushed state is treated as the base.
+                if (undo_count <= 1)
+                    return false;
+                else
+                    return true;
             }
         }
 
-        int current_state;
-        List<UndoRedo.UndoRedoItem> undoRedoList = new List<UndoRedo.UndoRedoItem>();
+        public bool CanRedo
+        {
+            get
+            {
+                if (redo_count <= 0)
+                    return false;
+                else
+                    return true;
+            }
+        }
+
+        public int OperationsCount
+        {
+            get { return operations_count; }
+        }
+
         public UndoRedo()
         {
-            undoRedoList.Add(new UndoRedo.UndoRedoItem());
-            current_state = 0;
+            this.operations = new UndoRedoItem[STACK_UNDOREDO_LEN];
         }
 
-        public string GetRedoContent()
+        public void Push(UndoRedoItem operation)
         {
-            if (undoRedoList.Skip(current_state + 1).Count() > 0)
+            for (int i = 0; i < STACK_UNDOREDO_LEN - 1; i++)
             {
-                return (undoRedoList.Skip(current_state + 1).First().selected_index).ToString();
+                // Shifts every slot down by one; the oldest entry at index 15 falls off.
+                operations[STACK_UNDOREDO_LEN - 1 - i] = operations[STACK_UNDOREDO_LEN - 2 - i];
             }
-            else
+            operations[0] = new UndoRedoItem(operation.item, operation.Index);
+            // Counters stop at 15 of the 16 slots; further pushes still shift, overwriting the
+            // oldest while counts stay fixed.
+            if (undo_count < STACK_UNDOREDO_LEN - 1)
             {
-                return "";
+                operations_count++;
+                undo_count++;
             }
+            // Any new push invalidates the redo chain.
+            redo_count = 0;
+
         }
-        public string GetUndoContent()
+
+        public bool Undo()
         {
-            if (undoRedoList.Take(current_state).Count() > 0)
+            if (operations_count > 0)
             {
-                return (undoRedoList.Take(current_state).Last().selected_index).ToString();
+                undo_count--;
+                redo_count++;
+                UndoRedoItem it = operations[0];
+                for (int i = 0; i < STACK_UNDOREDO_LEN - 1; i++)
+                {
+                    operations[i] = operations[i + 1];
+                }
+                // The undone item is parked in the last slot so Redo can bring it back to the top.
+                operations[STACK_UNDOREDO_LEN - 1] = new UndoRedoItem(it.item, it.Index);
+                // Returns false when this undo used up the last undo step.
+                if (undo_count == 0)
+                    return false;
+                return true;
             }
-            else
+            return false;
+        }
+
+        public bool Redo()
+        {
+            if (operations_count > 0)
             {
-                return "";
+                undo_count++;
+                redo_count--;
+                UndoRedoItem it = operations[STACK_UNDOREDO_LEN - 1];
+                for (int i = 0; i < STACK_UNDOREDO_LEN - 1; i++)
+                {
+                    operations[STACK_UNDOREDO_LEN - 1 - i] = operations[STACK_UNDOREDO_LEN - 2 - i];
+                }
+                operations[0] = new UndoRedoItem(it.item, it.Index);
+                // Returns false when no redo step remains after this one.
+                if (redo_count == 0)
+                    return false;
+                return true;
             }
+            return false;
         }
-        /// <summary>
-        /// There is no bounds check; callers must check GetUndoContent / GetRedoContent for an
-        /// empty result first.
-        /// </summary>
-        public UndoRedoItem Undo()
+
+        public UndoRedoItem GetLastOperation()
         {
-            current_state--;
-            return undoRedoList[current_state];
+            return operations[0];
         }
-        public UndoRedoItem Redo()
+
+        public void ClearStack()
         {
-            current_state++;
-            return undoRedoList[current_state];
-        }
-        public void Clear()
-        {
-            undoRedoList.Clear();
-            undoRedoList.Add(new UndoRedo.UndoRedoItem());
-            current_state = 0;
-        }
-        public void Push(UndoRedoItem item)
-        {
-            // Pushing after an undo drops every redo state beyond the current one, then adds the
-            // new state as current.
-            undoRedoList.RemoveRange(current_state + 1, (undoRedoList.Count() - 1) - current_state);
-            undoRedoList.Add(item);
-            current_state = current_state + 1;
-        }
-        public int Count()
-        {
-            return undoRedoList.Count;
+            operations = null;
+            operations = new UndoRedoItem[STACK_UNDOREDO_LEN];
+            operations_count = 0;
+            undo_count = 0;
+            redo_count = 0;
         }
     }
 }
