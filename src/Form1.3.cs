@@ -901,7 +901,7 @@ namespace MelleLor
         /// file_errors. A row or col of -1 leaves out the "[row, col]" prefix. is_error shows the
         /// line in red, and errors_calc adds one to file_errors.
         /// </summary>
-        void LogUpdate(int row, int col, string s, bool errors_calc, bool is_error)
+        void LogUpdate(int row, int col, string s, bool errors_calc = false, bool is_error = false)
         {
 
             MethodInvoker del_log_update = delegate

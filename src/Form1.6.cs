@@ -1085,6 +1085,48 @@ namespace MelleLor
         }
 
         /// <summary>
+        /// RC4 key schedule: fills the key's state from the key_data bytes.
+        /// </summary>
+        unsafe void prepare_key(byte[] key_data, int key_data_len, rc4_key* key)
+        {
+            byte index1 = 0;
+            byte index2 = 0;
+            byte* state = key->state;
+            for (int counter = 0; counter < 256; counter++)
+                state[counter] = (byte)counter;
+            key->x = 0;
+            key->y = 0;
+            for (int counter = 0; counter < 256; counter++)
+            {
+                index2 = (byte)(key_data[index1] + state[counter] + index2);
+                swap_byte(&state[counter], &state[index2]);
+                index1 = (byte)((index1 + 1) % key_data_len);
+            }
+        }
+
+        /// <summary>
+        /// RC4 stream: XORs the first buffer_len bytes of buffer in place, carrying the key's
+        /// state on, and returns the same buffer.
+        /// </summary>
+        unsafe byte[] rc4(byte[] buffer, int buffer_len, rc4_key* key)
+        {
+            byte x = key->x;
+            byte y = key->y;
+            byte* state = key->state;
+            for (int counter = 0; counter < buffer_len; counter++)
+            {
+                x = (byte)(x + 1);
+                y = (byte)(state[x] + y);
+                swap_byte(&state[x], &state[y]);
+                byte xorIndex = (byte)(state[x] + state[y]);
+                buffer[counter] ^= state[xorIndex];
+            }
+            key->x = x;
+            key->y = y;
+            return buffer;
+        }
+
+        /// <summary>
         /// Resets the shared crc8 field before each block, so every block's checksum starts from
         /// zero rather than from the previous block's result.
         /// </summary>
