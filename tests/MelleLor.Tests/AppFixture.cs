@@ -1,0 +1,28 @@
+using System;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MelleLor.Tests
+{
+    /// <summary>
+    /// One main window for the whole run, as the program has one. It starts by asking for the
+    /// device's port; the fixture declines, so every test starts disconnected.
+    /// </summary>
+    public sealed class AppFixture : IDisposable
+    {
+        public App App { get; }
+
+        public AppFixture()
+        {
+            App = new App();
+            Form selector = App.Dialog("DeviceSelectorForm");
+            App.Ui(() => App.Get<Button>(selector, "cancelButton").PerformClick());
+            App.Wait(() => !selector.Visible);
+        }
+
+        public void Dispose() { App.Dispose(); }
+    }
+
+    [CollectionDefinition("App")]
+    public class AppCollection : ICollectionFixture<AppFixture> { }
+}
