@@ -7,7 +7,7 @@ namespace MelleLor
 {
     public partial class FirmwareUpgradeForm : MetroFramework.Forms.MetroForm
     {
-        System.IO.Ports.SerialPort sp;          //Сериал-порт
+        SerialPort sp;          //Сериал-порт
         byte[] hexdata;     //Данные Hex-файла
         byte[] crcs;        //Сумма сегмента
         /// <summary>
@@ -31,7 +31,7 @@ namespace MelleLor
         {
             InitializeComponent();
             //Инициализация ком-порта
-            sp = new System.IO.Ports.SerialPort(port_name, 115200);
+            sp = new SerialPort(port_name, 115200);
             sp.DataReceived += new System.IO.Ports.SerialDataReceivedEventHandler(DataReceivedHandler);
 
             hexdata = filedata;
