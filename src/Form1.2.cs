@@ -427,7 +427,7 @@ namespace MelleLor
                             RefreshActionLabel("Записано " + pn_is_wrote.ToString() + " номеров");
                             // Each batch acknowledgement advances the progress bar by the batch
                             // size.
-                            ProgressBarPlus(pns_to_write);
+                            ProgressBarPlus(pn_is_wrote - pn_is_wrote_prev);
                             if (pn_is_wrote < GetItemsCount()) // если не все номера записаны
                             {
                                 // pn_is_wrote was already advanced when the batch was sent. The
@@ -597,6 +597,7 @@ namespace MelleLor
                                 index++;
                             }
                             LogUpdate(-1, -1, "Номер " + result_string + " сохранен", false);
+                            Invoke(new MethodInvoker(CreateTrimmedPNsList));
                             AddItem(result_string, "Новый номер", true);
                             Thread.Sleep(5);
                             SendGTCmd("GT+INFO");

@@ -515,8 +515,6 @@ namespace MelleLor
                     dr = MessageBox.Show("Сохранить список " + current_filename + "?", "Сохранение", MessageBoxButtons.YesNoCancel);
                     if (dr == DialogResult.Yes)
                     {
-                        // In this branch the save still goes to current_filepath, not to
-                        // saveFileDialog1.FileName.
                         if (current_filepath == "")
                         {
                             dr = saveFileDialog1.ShowDialog();
@@ -524,7 +522,7 @@ namespace MelleLor
                             {
                                 try
                                 {
-                                    SaveExcelDocument(current_filepath);
+                                    SaveExcelDocument(saveFileDialog1.FileName);
                                 }
                                 catch
                                 {
@@ -650,12 +648,12 @@ namespace MelleLor
                         {
                             pn = Convert.ToString(arrayValues[i, 1]);
 
-                            // Invalid rows are logged with their data-row number (i - 1) and left
+                            // Invalid rows are logged with their sheet row number (i) and left
                             // out. ccc counts only valid rows, so items is shrunk to ccc before it
                             // is added.
                             if (IsCorrectPN(pn) == false)
                             {
-                                LogUpdate(i - 1, 1, "Строка не содержит телефонного номера или формат номера не правильный", true, true);
+                                LogUpdate(i, 1, "Строка не содержит телефонного номера или формат номера не правильный", true, true);
                             }
                             else
                             {
@@ -843,9 +841,7 @@ namespace MelleLor
                             dr = saveFileDialog1.ShowDialog();
                             if (dr == DialogResult.OK)
                             {
-                                // An empty path is passed here, and the file picked in the dialog
-                                // is not used.
-                                PrepareAndSaveExcelDocument("");
+                                PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
                             }
                             else if (dr == DialogResult.Cancel)
                             {

@@ -575,6 +575,7 @@ namespace MelleLor
         /// </summary>
         void ProccessAddItemToList()
         {
+            CreateTrimmedPNsList();
             EditItemForm eif = new EditItemForm("", "", "Добавить запись");
             while (true)
             {
@@ -770,11 +771,11 @@ namespace MelleLor
             {
                 if (current_filepath != "" && current_filepath != null)
                 {
-                    RefreshCurrentFileName("");
+                    RefreshCurrentFileName(current_filepath);
                 }
                 else
                 {
-                    RefreshCurrentFileName(current_filepath);
+                    RefreshCurrentFileName("");
                 }
             }
 

@@ -169,6 +169,7 @@ namespace MelleLor
                 }
 
                 mainList.EndUpdate();
+                PushUndoRedo(mainList.Items, -1);
             }
 
             RefreshBehavior();

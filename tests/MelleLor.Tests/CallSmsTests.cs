@@ -1,0 +1,189 @@
+using System;
+using System.Linq;
+using System.Windows.Forms;
+using Xunit;
+
+namespace MelleLor.Tests
+{
+    /// <summary>
+    /// Calls and SMS through the device (issue 7): the menus of Form1.6.cs open MakeCallForm and
+    /// SendSMSForm, which talk to the modem behind GT+AT={...} on their own port.
+    /// </summary>
+    [Collection("App")]
+    public class CallSmsTests : IDisposable
+    {
+        readonly App app;
+        readonly Device device;
+        public CallSmsTests(AppFixture f) { app = f.App; device = f.Device; }
+        public void Dispose() { app.Disconnect(); }
+
+        // ---- helpers ----
+
+        /// <summary>Connects and waits until the info asked after the password has been answered.</summary>
+        void Connect()
+        {
+            int mark = device.Log.Length - 1;
+            app.Connect();
+            app.Wait(() => device.Log.Skip(mark).Any(l => l.StartsWith("TX") && l.Contains("+GETPWD: ")), false);
+            app.Wait(() => !app.Get<Timer>("timer1").Enabled);
+        }
+
+        /// <summary>Clicks a menu's handler and waits for its dialog to have its own port open.</summary>
+        Form Open(string handler, string dialog)
+        {
+            app.Click(handler);
+            Form d = app.Dialog(dialog);
+            app.Wait(() => App.Get<SerialPort>(d, "sp").IsOpen);
+            return d;
+        }
+
+        /// <summary>Presses a button without waiting for it: a failing one opens a message box.</summary>
+        void Press(Form d, string button) { d.BeginInvoke((Action)(() => App.Get<Button>(d, button).PerformClick())); }
+        TextBox Box(Form d, string name) { return App.Get<TextBox>(d, name); }
+        void WaitTitle(Form d, string text) { app.Wait(() => d.Text == text); }
+
+        /// <summary>Closes the dialog; the window takes its port back.</summary>
+        void Close(Form d)
+        {
+            Press(d, "cancelButton");
+            app.Wait(() => !d.Visible && app.Get<SerialPort>("sp").IsOpen);
+        }
+
+        /// <summary>One row in the list, selected, for the row menus.</summary>
+        void SelectRow(string pn)
+        {
+            app.Ui(() => app.Get<ListView>("mainList").Items.Clear());
+            app.Call("AddItemsRange", new object[] { new[] { (ListViewItem)app.Call("CreateItem", pn, "Имя", "Нет") } });
+            app.Ui(() => { app.Get<ListView>("mainList").Items[0].Selected = true; app.Set("is_editing", false); });
+        }
+
+        /// <summary>Types the number and the text, presses Send, and returns the dialog's title.</summary>
+        string Send(Form d, string pn, string text, string expectedTitle)
+        {
+            app.Ui(() => { if (pn != null) Box(d, "pnEdit").Text = pn; Box(d, "smsBox").Text = text; });
+            Press(d, "sendButton");
+            WaitTitle(d, expectedTitle);
+            return d.Text;
+        }
+
+        // ---- calls ----
+
+        [Fact]
+        public void CallingATypedNumberDialsItAndHangingUpEndsTheCall()
+        {
+            Connect();
+            Form d = Open("исходящийВызовToolStripMenuItem_Click", "MakeCallForm");
+            app.Ui(() => Box(d, "pnEdit").Text = "+79160000701");
+            Press(d, "callButton");
+            Assert.Equal("DIAL +79160000701", device.WaitLog("DIAL +79160000701"));
+            WaitTitle(d, "Ответ модема: OK");
+            Assert.Contains("call=+79160000701", device.State());
+
+            Press(d, "rejectButton");
+            device.WaitLog("HANGUP +79160000701");
+            WaitTitle(d, "Вызов завершен");
+            Assert.Contains("call=-", device.State());
+            Close(d);
+        }
+
+        [Fact]
+        public void CallingTheSelectedRowDialsItsNumberAndClosingHangsUp()
+        {
+            Connect();
+            SelectRow("+79160000702");
+            Form d = Open("callThisMenu_Click", "MakeCallForm");
+            Assert.Equal("+79160000702", app.Ui(() => Box(d, "pnEdit").Text));
+            Press(d, "callButton");
+            device.WaitLog("DIAL +79160000702");
+            WaitTitle(d, "Ответ модема: OK");
+
+            // Closing while the call goes on hangs it up first.
+            Close(d);
+            device.WaitLog("HANGUP +79160000702");
+        }
+
+        [Fact]
+        public void ARefusedDialShowsTheModemsError()
+        {
+            Connect();
+            device.Send("call +79160000703");       // a call already going on: the modem refuses
+            Form d = Open("исходящийВызовToolStripMenuItem_Click", "MakeCallForm");
+            app.Ui(() => Box(d, "pnEdit").Text = "+79160000704");
+            Press(d, "callButton");
+            device.WaitLog("DIAL REFUSED +79160000704");
+            WaitTitle(d, "Ответ модема: error");
+
+            // The other side ends the call: the title tells it.
+            device.Send("hangup");
+            WaitTitle(d, "Вызов завершен");
+            Close(d);
+        }
+
+        // ---- SMS ----
+
+        [Fact]
+        public void AnSmsToATypedNumberReachesTheDevice()
+        {
+            Connect();
+            Form d = Open("sendSMSMenu_Click", "SendSMSForm");
+            Send(d, "+79160000705", "Test1:on/off,100%!", "SMS отправлено!");
+            Assert.Equal("SMS +79160000705 Test1:on/off,100%!", device.WaitLog("SMS +79160000705"));
+            Close(d);
+        }
+
+        [Fact]
+        public void AnSmsToTheSelectedRowGoesToItsNumber()
+        {
+            Connect();
+            SelectRow("+79160000706");
+            Form d = Open("отправитьSMSToolStripMenuItem_Click", "SendSMSForm");
+            Assert.Equal("+79160000706", app.Ui(() => Box(d, "pnEdit").Text));
+            Send(d, null, "Hello-row", "SMS отправлено!");
+            Assert.Equal("SMS +79160000706 Hello-row", device.WaitLog("SMS +79160000706"));
+            Close(d);
+        }
+
+        [Fact]
+        public void CyrillicTextIsRefusedBeforeAnythingIsSent()
+        {
+            Connect();
+            Form d = Open("sendSMSMenu_Click", "SendSMSForm");
+            int mark = device.Log.Length - 1;
+            app.Ui(() => { Box(d, "pnEdit").Text = "+79160000707"; Box(d, "smsBox").Text = "Привет"; });
+            Press(d, "sendButton");
+            Assert.Equal("Сообщение не должно содержать кириллицы и символов переноса!", app.AnswerMessageBox(DialogResult.OK));
+            Assert.DoesNotContain(device.Log.Skip(mark), l => l.Contains("CMGS"));
+            Close(d);
+        }
+
+        [Fact]
+        public void AnSmsToANumberTheModemRefusesIsNotSent()
+        {
+            Connect();
+            Form d = Open("sendSMSMenu_Click", "SendSMSForm");
+            int mark = device.Log.Length - 1;
+            Send(d, "12", "never-sent", "SMS не отправлено");
+            device.WaitLog("SMS REFUSED 12");
+            Assert.DoesNotContain(device.Log.Skip(mark), l => l.Contains("never-sent"));
+            Assert.True(app.Ui(() => App.Get<Button>(d, "sendButton").Enabled));
+            Close(d);
+        }
+
+        [Fact]
+        public void AnEmptyNumberKeepsSendOff()
+        {
+            Connect();
+            Form d = Open("sendSMSMenu_Click", "SendSMSForm");
+            Func<string, bool> sendOn = pn => app.Ui(() =>
+            {
+                Box(d, "pnEdit").Text = pn;
+                return App.Get<Button>(d, "sendButton").Enabled;
+            });
+            Assert.False(app.Ui(() => App.Get<Button>(d, "sendButton").Enabled));
+            Assert.True(sendOn("+7916"));
+            Assert.False(sendOn("+"));
+            Assert.False(sendOn(""));
+            Close(d);
+        }
+    }
+}
