@@ -19,15 +19,6 @@ namespace MelleLor.Tests
 
         // ---- helpers ----
 
-        /// <summary>Connects and waits until the info asked after the password has been answered.</summary>
-        void Connect()
-        {
-            int mark = device.Log.Length - 1;
-            app.Connect();
-            app.Wait(() => device.Log.Skip(mark).Any(l => l.StartsWith("TX") && l.Contains("+GETPWD: ")), false);
-            app.Wait(() => !app.Get<Timer>("timer1").Enabled);
-        }
-
         /// <summary>Clicks a menu's handler and waits for its dialog to have its own port open.</summary>
         Form Open(string handler, string dialog)
         {
@@ -57,13 +48,12 @@ namespace MelleLor.Tests
             app.Ui(() => { app.Get<ListView>("mainList").Items[0].Selected = true; app.Set("is_editing", false); });
         }
 
-        /// <summary>Types the number and the text, presses Send, and returns the dialog's title.</summary>
-        string Send(Form d, string pn, string text, string expectedTitle)
+        /// <summary>Types the number (unless null) and the text, presses Send, waits for the title.</summary>
+        void Send(Form d, string pn, string text, string expectedTitle)
         {
             app.Ui(() => { if (pn != null) Box(d, "pnEdit").Text = pn; Box(d, "smsBox").Text = text; });
             Press(d, "sendButton");
             WaitTitle(d, expectedTitle);
-            return d.Text;
         }
 
         // ---- calls ----
@@ -71,7 +61,7 @@ namespace MelleLor.Tests
         [Fact]
         public void CallingATypedNumberDialsItAndHangingUpEndsTheCall()
         {
-            Connect();
+            app.ConnectSettled();
             Form d = Open("исходящийВызовToolStripMenuItem_Click", "MakeCallForm");
             app.Ui(() => Box(d, "pnEdit").Text = "+79160000701");
             Press(d, "callButton");
@@ -89,7 +79,7 @@ namespace MelleLor.Tests
         [Fact]
         public void CallingTheSelectedRowDialsItsNumberAndClosingHangsUp()
         {
-            Connect();
+            app.ConnectSettled();
             SelectRow("+79160000702");
             Form d = Open("callThisMenu_Click", "MakeCallForm");
             Assert.Equal("+79160000702", app.Ui(() => Box(d, "pnEdit").Text));
@@ -105,7 +95,7 @@ namespace MelleLor.Tests
         [Fact]
         public void ARefusedDialShowsTheModemsError()
         {
-            Connect();
+            app.ConnectSettled();
             device.Send("call +79160000703");       // a call already going on: the modem refuses
             Form d = Open("исходящийВызовToolStripMenuItem_Click", "MakeCallForm");
             app.Ui(() => Box(d, "pnEdit").Text = "+79160000704");
@@ -124,7 +114,7 @@ namespace MelleLor.Tests
         [Fact]
         public void AnSmsToATypedNumberReachesTheDevice()
         {
-            Connect();
+            app.ConnectSettled();
             Form d = Open("sendSMSMenu_Click", "SendSMSForm");
             Send(d, "+79160000705", "Test1:on/off,100%!", "SMS отправлено!");
             Assert.Equal("SMS +79160000705 Test1:on/off,100%!", device.WaitLog("SMS +79160000705"));
@@ -134,7 +124,7 @@ namespace MelleLor.Tests
         [Fact]
         public void AnSmsToTheSelectedRowGoesToItsNumber()
         {
-            Connect();
+            app.ConnectSettled();
             SelectRow("+79160000706");
             Form d = Open("отправитьSMSToolStripMenuItem_Click", "SendSMSForm");
             Assert.Equal("+79160000706", app.Ui(() => Box(d, "pnEdit").Text));
@@ -146,7 +136,7 @@ namespace MelleLor.Tests
         [Fact]
         public void CyrillicTextIsRefusedBeforeAnythingIsSent()
         {
-            Connect();
+            app.ConnectSettled();
             Form d = Open("sendSMSMenu_Click", "SendSMSForm");
             int mark = device.Log.Length - 1;
             app.Ui(() => { Box(d, "pnEdit").Text = "+79160000707"; Box(d, "smsBox").Text = "Привет"; });
@@ -159,7 +149,7 @@ namespace MelleLor.Tests
         [Fact]
         public void AnSmsToANumberTheModemRefusesIsNotSent()
         {
-            Connect();
+            app.ConnectSettled();
             Form d = Open("sendSMSMenu_Click", "SendSMSForm");
             int mark = device.Log.Length - 1;
             Send(d, "12", "never-sent", "SMS не отправлено");
@@ -172,7 +162,7 @@ namespace MelleLor.Tests
         [Fact]
         public void AnEmptyNumberKeepsSendOff()
         {
-            Connect();
+            app.ConnectSettled();
             Form d = Open("sendSMSMenu_Click", "SendSMSForm");
             Func<string, bool> sendOn = pn => app.Ui(() =>
             {
@@ -184,6 +174,26 @@ namespace MelleLor.Tests
             Assert.False(sendOn("+"));
             Assert.False(sendOn(""));
             Close(d);
+        }
+    }
+
+    /// <summary>Connecting as the device tests do, for the call, SMS and firmware tests.</summary>
+    static class SettledConnection
+    {
+        /// <summary>Connects and waits until the info asked after the password is shown and any
+        /// first-start list sync is over.</summary>
+        public static void ConnectSettled(this App app)
+        {
+            app.Ui(() => app.Get<Label>("pnCountLabel").Text = "");
+            app.Connect();
+            app.Settled();
+        }
+
+        /// <summary>Waits (after pnCountLabel was cleared) for the info and the window's timers.</summary>
+        public static void Settled(this App app)
+        {
+            app.Wait(() => app.Get<Label>("pnCountLabel").Text != "" && !app.Get<bool>("first_start")
+                && !app.Get<Timer>("timer1").Enabled && !app.Get<bool>("is_reading") && !app.Get<bool>("is_writing"));
         }
     }
 }

@@ -266,6 +266,7 @@ namespace MelleLor.Tests
             Connect();
             SaveSettings(2, "4321", "00,00:00:45");
             device.Send("add 89035550011 89035550012");
+            device.State();                                     // the numbers are stored
             string question = Confirm("возвратКЗаводскимНастройкамToolStripMenuItem_Click", DialogResult.Yes);
             Assert.StartsWith("Вы уверены, что хотите вернуть заводские настройки?\r\nРежим работы: нормальный\r\n" +
                 "Время нагрузки: 0,00:00:06", question);
@@ -282,6 +283,7 @@ namespace MelleLor.Tests
         {
             Connect();
             device.Send("add 89035550021 89035550022");
+            device.State();                                     // the numbers are stored
             var list = app.Get<ListView>("mainList");
             app.Ui(() => list.Items.Clear());
             app.Call("AddItemsRange", new object[] { new[] { (ListViewItem)app.Call("CreateItem", "89035550021", "Имя", "Да") } });

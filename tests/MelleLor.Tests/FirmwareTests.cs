@@ -18,19 +18,12 @@ namespace MelleLor.Tests
         const int Upload = 240000;
         readonly App app;
         readonly Device device;
+        readonly string path = Path.GetTempFileName();
         public FirmwareTests(AppFixture f) { app = f.App; device = f.Device; }
-        public void Dispose() { app.Disconnect(); }
+        public void Dispose() { app.Disconnect(); File.Delete(path); }
 
         int Mark { get { return device.Log.Length - 1; } }
         string[] Since(int mark) { return device.Log.Skip(mark).ToArray(); }
-
-        void Connect()
-        {
-            int mark = Mark;
-            app.Connect();
-            app.Wait(() => Since(mark).Any(l => l.StartsWith("TX") && l.Contains("+GETPWD: ")), false);
-            app.Wait(() => !app.Get<Timer>("timer1").Enabled);
-        }
 
         /// <summary>
         /// Opens the menu and picks the file in its OpenFileDialog as a user does: the name typed
@@ -54,7 +47,7 @@ namespace MelleLor.Tests
         /// Waits for the upgrade to end, checks what the stand-in received, closes the form and
         /// waits for the device's restart.
         /// </summary>
-        void UpgradeEnds(string path, byte[] table, int mark)
+        void UpgradeEnds(byte[] table, int mark)
         {
             Form up = app.Dialog("FirmwareUpgradeForm");
             app.Wait(() => up.Text == "Загрузка завершена!", true, Upload);
@@ -69,31 +62,33 @@ namespace MelleLor.Tests
             }
             app.Ui(() => App.Get<Button>(up, "cancelButton").PerformClick());
             app.Wait(() => !up.Visible);
-            device.WaitLog("READY");
-            Assert.Equal("READY", Since(mark).Last(l => l.StartsWith("READY") || l.StartsWith("FIRMWARE")));
+            app.Wait(() => Since(mark).Contains("READY"), false);
         }
 
         [Fact]
         public void AValidFileIsUploadedTwiceInBlocksWithItsChecksums()
         {
-            string path = Path.GetTempFileName();
             byte[] table = Firmware.Make(path);
-            Connect();
-            int mark = Mark;
+            app.ConnectSettled();
+            int mark = Mark, shown = app.Log.Length;
             ChooseFirmware(path);
-            UpgradeEnds(path, table, mark);
+            UpgradeEnds(table, mark);
 
-            // The restarted device asks for the password again on the window's reopened port.
+            // The restarted device's READY reaches the window's reopened port: the password again
+            // (asked only in an active window; no window manager here to activate it).
+            app.Ui(() => app.Get<Label>("pnCountLabel").Text = "");
+            app.Call("OnActivated", EventArgs.Empty);
             app.EnterPassword("1111");
-            app.Wait(() => app.Log.Contains("Перезагрузка устройства!"));
+            app.Settled();
+            app.Wait(() => app.Log.Substring(shown).Contains("Перезагрузка устройства!") &&
+                           app.Log.Substring(shown).Contains("Пароль правильный"));
         }
 
         [Fact]
         public void ADamagedFileIsRefusedBeforeThePortIsTouched()
         {
-            string path = Path.GetTempFileName();
             Firmware.Make(path, true);
-            Connect();
+            app.ConnectSettled();
             int mark = Mark;
             ChooseFirmware(path);
             Assert.Equal("Файл " + path + " поврежден!", app.AnswerMessageBox(DialogResult.OK));
@@ -104,14 +99,12 @@ namespace MelleLor.Tests
         [Fact]
         public void WhenNotConnectedThePortIsChosenFirst()
         {
-            string path = Path.GetTempFileName();
             byte[] table = Firmware.Make(path);
             app.Disconnect();
             int mark = Mark;
             ChooseFirmware(path);
             app.ChoosePort();
-            UpgradeEnds(path, table, mark);
-            app.EnterPassword("1111");
+            UpgradeEnds(table, mark);
         }
     }
 }

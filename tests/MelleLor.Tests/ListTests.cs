@@ -306,6 +306,7 @@ namespace MelleLor.Tests
         [Fact]
         public void KeyboardShortcutsRunTheirJobs()
         {
+            // F12 as the first add after start, before any list of trimmed numbers was made.
             app.Post("Form1_KeyDown", app.Form, new KeyEventArgs(Keys.F12));
             AnswerEdit("+79990000001", "А");
             app.Wait(() => List.Items.Count == 1);

@@ -20,6 +20,7 @@ namespace MelleLor.Tests
         readonly App app;
         readonly Device device;
         readonly object[] saved;
+        readonly object recent = Registry.GetValue(Key, "LastPaths", null);   // the auto-sync opens a file
         // Kept between runs: Mono's file dialogs remember the last folder and refuse OK when it is gone.
         readonly string dir = Path.Combine(Path.GetTempPath(), "mellelor-settings");
         readonly string fileA, fileB;
@@ -41,6 +42,7 @@ namespace MelleLor.Tests
                 for (int i = 0; i < Names.Length; i++)
                     if (saved[i] == null) k.DeleteValue(Names[i], false);
                     else Registry.SetValue(Key, Names[i], saved[i]);
+            if (recent != null) Registry.SetValue(Key, "LastPaths", recent);
         }
 
         // ---- the jobs ----
