@@ -111,8 +111,17 @@ namespace MelleLor.Tests
             });
         }
 
-        /// <summary>Runs the action on the dialog's thread and lets its modal loop end.</summary>
-        public void OnDialog(Form dialog, Action a) { Ui(a); }
+        /// <summary>Types the path into the open or save dialog the program shows and accepts it.</summary>
+        public void PickFile(string path)
+        {
+            Form dialog = Dialog("DialogForm");
+            Ui(() =>
+            {
+                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
+                ((Button)dialog.AcceptButton).PerformClick();
+            });
+            Wait(() => !dialog.Visible);
+        }
 
         public string Log { get { return Ui(() => Get<RichTextBox>("richTextBox1").Text); } }
 

@@ -40,7 +40,7 @@ namespace MelleLor.Tests
             string path = Txt("list.txt", "Номер\tИмя", "+79991234567\tИван", "12345\tКороткий",
                               "89991234567\t\t\tПётр", "+70001112233", "7999-123-45\tДефис");
             app.Click("импортToolStripMenuItem_Click");
-            Pick(path);
+            app.PickFile(path);
             app.Wait(() => Title.EndsWith(" - list.txt"));
 
             Assert.Equal(new[] { "+79991234567|Иван|Нет", "89991234567|Пётр|Нет", "+70001112233|Новый номер|Нет" }, Shown);
@@ -57,7 +57,7 @@ namespace MelleLor.Tests
             string path = Xlsx("list.xlsx", new object[] { "Номер", "Имя" }, new object[] { "+79991234567", "Иван" },
                                new object[] { 89991234567d, "Пётр" }, new object[] { "abc", "Плохой" }, new object[] { "+70001112233", null });
             app.Click("импортToolStripMenuItem_Click");
-            Pick(path);
+            app.PickFile(path);
             app.Wait(() => Title.EndsWith(" - list.xlsx") && app.Rows.Length == 3);
 
             Assert.Equal(new[] { "+79991234567|Иван|Нет", "89991234567|Пётр|Нет", "+70001112233||Нет" }, Shown);
@@ -98,14 +98,14 @@ namespace MelleLor.Tests
             {
                 string path = Path.Combine(dir, name);
                 app.Click("экспортToolStripMenuItem_Click");
-                Pick(path);
+                app.PickFile(path);
                 app.Wait(() => app.Log.Contains("Файл " + path + " сохранен!"));
                 Assert.EndsWith(" - " + name, Title);
                 Assert.Equal(path, Recent[0]);
 
                 Reset();
                 app.Click("импортToolStripMenuItem_Click");
-                Pick(path);
+                app.PickFile(path);
                 app.Wait(() => Title.EndsWith(" - " + name) && app.Rows.Length == 3);
                 Assert.Equal(before, Shown);
             }
@@ -128,7 +128,7 @@ namespace MelleLor.Tests
             app.Click("новыйСписокToolStripMenuItem_Click");
             Assert.Equal("Сохранить список list.txt?", app.AnswerMessageBox(DialogResult.Yes));
             string created = Path.Combine(dir, "new.xlsx");
-            Pick(created);
+            app.PickFile(created);
             app.Wait(() => Title.EndsWith(" - new.xlsx"));
 
             Assert.Equal(new[] { "Номер\t\t\t\tИмя", "+70001112233\t\tПётр" }, File.ReadAllLines(path));
@@ -186,7 +186,7 @@ namespace MelleLor.Tests
             app.Post("Form1_FormClosing", app.Form, closing);
             Assert.Equal("Сохранить список list.txt?", app.AnswerMessageBox(DialogResult.Yes));
             string chosen = Path.Combine(dir, "exit.txt");
-            Pick(chosen);
+            app.PickFile(chosen);
             app.Wait(() => app.Log.Contains("сохранен!"));
             Assert.False(app.Ui(() => closing.Cancel));
             Assert.True(File.Exists(chosen), app.Log);
@@ -252,10 +252,10 @@ namespace MelleLor.Tests
             string other = Txt("other.txt", "89991234567\tДругой");
 
             app.Click("импортToolStripMenuItem_Click");
-            Pick(other);
+            app.PickFile(other);
             Assert.Equal("Сохранить список ?", app.AnswerMessageBox(DialogResult.Yes));
             string saved = Path.Combine(dir, "saved.txt");
-            Pick(saved);
+            app.PickFile(saved);
             app.Wait(() => Title.Contains(" - other.txt"));   // a .txt opened over a list is marked edited (ClearList)
 
             Assert.Equal(new[] { "89991234567|Другой|Нет" }, Shown);
@@ -315,18 +315,6 @@ namespace MelleLor.Tests
         string Title { get { return app.Ui(() => app.Form.Text); } }
 
         string[] Shown { get { return app.Rows.Select(r => string.Join("|", r)).ToArray(); } }
-
-        /// <summary>Types the path into the open or save dialog the program shows and accepts it.</summary>
-        void Pick(string path)
-        {
-            Form dialog = app.Dialog("DialogForm");
-            app.Ui(() =>
-            {
-                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                ((Button)dialog.AcceptButton).PerformClick();
-            });
-            app.Wait(() => !dialog.Visible);
-        }
 
         void Cancel()
         {

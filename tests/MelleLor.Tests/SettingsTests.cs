@@ -57,7 +57,7 @@ namespace MelleLor.Tests
             Assert.False(Type(imei, "86123456789012"));              // 14 digits: OK stays off
             Assert.True(Type(imei, "861234567890124"));
             Press(imei, "okButton");
-            Pick(fileA);
+            app.PickFile(fileA);
             app.Wait(() => Rows(s).Length == 1);
             Assert.Equal(new[] { "861234567890124|" + fileA }, Rows(s));
 
@@ -87,7 +87,7 @@ namespace MelleLor.Tests
             s = OpenSettings();
             Assert.True(app.Ui(() => Btn(s, "addThisButton").Enabled));
             Press(s, "addThisButton");
-            Pick(fileA);
+            app.PickFile(fileA);
             app.Wait(() => Rows(s).Length == 1);
             Assert.Equal(new[] { DeviceImei + "|" + fileA }, Rows(s));
 
@@ -109,7 +109,7 @@ namespace MelleLor.Tests
             Assert.Equal("861234567890201", app.Ui(() => App.Get<TextBox>(imei, "metroTextBox1").Text));
             Type(imei, "861234567890209");
             Press(imei, "okButton");
-            Pick(fileB);
+            app.PickFile(fileB);
             app.Wait(() => Rows(s)[0] == "861234567890209|" + fileB);
 
             Select(s, 1);
@@ -153,7 +153,7 @@ namespace MelleLor.Tests
             Form imei = app.Dialog("ImeiEditForm");
             Type(imei, "861234567890402");
             Press(imei, "okButton");
-            Pick(fileB);
+            app.PickFile(fileB);
             app.Wait(() => Rows(s).Length == 2);
             Close(s, "metroButton3");                                // OK saves
 
@@ -302,18 +302,6 @@ namespace MelleLor.Tests
         {
             return app.Ui(() => App.Get<ListView>(s, "nyListView1").Items.Cast<ListViewItem>()
                 .Select(i => i.SubItems[0].Text + "|" + i.SubItems[1].Text).ToArray());
-        }
-
-        /// <summary>Types the path into the file dialog and accepts it.</summary>
-        void Pick(string path)
-        {
-            Form dialog = app.Dialog("DialogForm");
-            app.Ui(() =>
-            {
-                dialog.Controls.OfType<ComboBox>().First(c => c.DropDownStyle == ComboBoxStyle.DropDown).Text = path;
-                ((Button)dialog.AcceptButton).PerformClick();
-            });
-            app.Wait(() => !dialog.Visible);
         }
 
         void CloseDialogs()
