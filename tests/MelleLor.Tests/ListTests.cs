@@ -10,17 +10,23 @@ namespace MelleLor.Tests
     /// wired to in Form1.Designer.cs, checked on what the user sees.
     /// </summary>
     [Collection("App")]
-    public class ListTests
+    public class ListTests : IDisposable
     {
         readonly App app;
         ListView List { get { return app.Get<ListView>("mainList"); } }
 
-        public ListTests(AppFixture f)
+        public ListTests(AppFixture f) { app = f.App; Reset(); }
+
+        /// <summary>Leaves the shared window in that start state for the other test classes.</summary>
+        public void Dispose() { Reset(); }
+
+        /// <summary>
+        /// A known start, as Form1_Load leaves it: an empty, unsorted, saved list, no trimmed
+        /// number list yet, an empty search, log and clipboard, and an undo stack holding only the
+        /// empty list.
+        /// </summary>
+        void Reset()
         {
-            app = f.App;
-            // A known start, as Form1_Load leaves it: an empty, unsorted, saved list, no trimmed
-            // number list yet, an empty search, log and clipboard, and an undo stack holding only
-            // the empty list.
             app.Ui(() =>
             {
                 app.Get<TextBox>("searchBox").Text = "";
@@ -273,7 +279,7 @@ namespace MelleLor.Tests
         }
 
         [Fact]
-        public void SearchCountsMatchingRowsAndFindNextStepsThroughThem()
+        public void SearchCountsMatchingRowsAndFindNextSelectsTheNextMatch()
         {
             Seed("+79991110001", "+79992220002", "+79993330003", "+79994440004");
             app.Ui(() => List.Items[3].SubItems[1].Text = "Иван 0001");
