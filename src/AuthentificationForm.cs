@@ -34,7 +34,7 @@ namespace MelleLor
         {
             try
             {
-                received += ReadAvailable();
+                received += sp.ReadExisting();
                 if (received.Contains("+AUTH: 1"))
                 {
                     received = "";
@@ -59,17 +59,6 @@ namespace MelleLor
             catch
             {
             }
-        }
-
-        /// <summary>
-        /// Reads what has arrived. Mono's ReadExisting waits for data when nothing is buffered,
-        /// so it is called only while BytesToRead is above zero.
-        /// </summary>
-        private string ReadAvailable()
-        {
-            if (sp.IsOpen && sp.BytesToRead > 0)
-                return sp.ReadExisting();
-            return "";
         }
 
         private void SetFormBehavior(string text)
@@ -133,7 +122,7 @@ namespace MelleLor
             received = "";
             try
             {
-                ReadAvailable();
+                sp.ReadExisting();
                 sp.WriteLine("GT+AUTH=" + passwordTB.Text);
             }
             catch

@@ -42,7 +42,7 @@ namespace MelleLor
         {
             try
             {
-                received += ReadAvailable();
+                received += sp.ReadExisting();
                 int idx = received.IndexOf("+GETDEV: ");
                 if (idx < 0)
                 {
@@ -70,17 +70,6 @@ namespace MelleLor
             catch
             {
             }
-        }
-
-        /// <summary>
-        /// Reads what has arrived. Mono's ReadExisting waits for data when nothing is buffered,
-        /// so it is called only while BytesToRead is above zero.
-        /// </summary>
-        private string ReadAvailable()
-        {
-            if (sp.IsOpen && sp.BytesToRead > 0)
-                return sp.ReadExisting();
-            return "";
         }
 
         private void SetStatus(string text)
@@ -170,7 +159,7 @@ namespace MelleLor
             try
             {
                 // Whatever the device sent before the request is not the answer.
-                ReadAvailable();
+                sp.ReadExisting();
             }
             catch
             {

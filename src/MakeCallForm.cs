@@ -41,7 +41,7 @@ namespace MelleLor
         {
             try
             {
-                received += ReadAvailable();
+                received += sp.ReadExisting();
 
                 int end;
                 while ((end = received.IndexOfAny(new char[] { '\r', '\n' })) >= 0)
@@ -66,17 +66,6 @@ namespace MelleLor
             catch
             {
             }
-        }
-
-        /// <summary>
-        /// Reads what has arrived. Mono's ReadExisting waits for data when nothing is buffered,
-        /// so it is called only while BytesToRead is above zero.
-        /// </summary>
-        private string ReadAvailable()
-        {
-            if (sp.IsOpen && sp.BytesToRead > 0)
-                return sp.ReadExisting();
-            return "";
         }
 
         /// <summary>

@@ -89,15 +89,13 @@ namespace MelleLor.Tests
             }
         }
 
-        /// <summary>Waits for an open form of type F (or by its type's name) and returns it.</summary>
+        /// <summary>Waits for an open form by its type's name and returns it.</summary>
         public Form Dialog(string typeName, int ms = 15000)
         {
             Form found = null;
             Wait(() => (found = Application.OpenForms.Cast<Form>().LastOrDefault(f => f.GetType().Name == typeName && f.Visible)) != null, true, ms);
             return found;
         }
-
-        public F Dialog<F>(int ms = 15000) where F : Form { return (F)Dialog(typeof(F).Name, ms); }
 
         /// <summary>Closes the open message box with the given answer and returns its text.</summary>
         public string AnswerMessageBox(DialogResult answer)
