@@ -522,7 +522,7 @@ namespace MelleLor
                             {
                                 try
                                 {
-                                    SaveExcelDocument(saveFileDialog1.FileName);
+                                    PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
                                 }
                                 catch
                                 {
@@ -541,7 +541,7 @@ namespace MelleLor
                         {
                             try
                             {
-                                SaveExcelDocument(current_filepath);
+                                PrepareAndSaveExcelDocument(current_filepath);
                             }
                             catch
                             {
@@ -688,7 +688,7 @@ namespace MelleLor
                     // tabs are collapsed to one, so empty columns do not shift the name. The list
                     // is cleared even when the file is empty.
                     string[] lines = File.ReadAllLines(openFileDialog1.FileName);
-                    ClearList();
+                    ClearItems();
                     string[] spl = null;
                     if (lines.Length == 0)
                     {

@@ -720,8 +720,8 @@ namespace MelleLor
 
         /// <summary>
         /// Asks about saving unsaved changes; Cancel, or cancelling the file dialog, stops
-        /// everything. Then it asks for a new file, saves a fresh empty Excel workbook there and
-        /// clears the list.
+        /// everything. Then it asks for a new file, clears the list and saves the fresh empty list
+        /// there.
         /// </summary>
         private void новыйСписокToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -735,14 +735,14 @@ namespace MelleLor
                 {
                     if (current_filepath != null && current_filepath != "")
                     {
-                        SaveExcelDocument(current_filepath);
+                        PrepareAndSaveExcelDocument(current_filepath);
                     }
                     else
                     {
                         result = saveFileDialog1.ShowDialog();
                         if (result == DialogResult.OK)
                         {
-                            SaveExcelDocument(saveFileDialog1.FileName);
+                            PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
                         }
                         else
                         {
@@ -760,11 +760,11 @@ namespace MelleLor
             {
                 DestroyExcelApplication();
                 CreateExcelApplication();
+                ClearList();
                 SaveExcelDocument(saveFileDialog1.FileName);
 
                 RefreshCurrentFileName(saveFileDialog1.FileName);
                 SaveLastPath(saveFileDialog1.FileName);
-                ClearList();
                 is_editing = false;
             }
             else

@@ -168,6 +168,7 @@ namespace MelleLor
                                 last_search_item_index = founded_indexes[last_search_index][0];
                                 mainList.EnsureVisible(last_search_item_index);
 
+                                mainList.SelectedIndices.Clear();
                                 mainList.Items[last_search_item_index].Selected = true;
                                 mainList.Select();
                                 break;
@@ -189,6 +190,7 @@ namespace MelleLor
 
                                 mainList.EnsureVisible(last_search_item_index);
 
+                                mainList.SelectedIndices.Clear();
                                 mainList.Items[last_search_item_index].Selected = true;
                             }
 
@@ -226,8 +228,8 @@ namespace MelleLor
         #endregion
 
         /// <summary>
-        /// Removes duplicate numbers. Rows are compared by the last 8 characters of column 0. After
-        /// a descending sort, equal numbers sit next to each other. In each equal pair, one row is
+        /// Removes duplicate numbers. Rows are compared by TrimPN of column 0, its last 10 digits.
+        /// After a descending sort, equal numbers sit next to each other. In each equal pair, one row is
         /// checked, and the checked rows are removed afterwards. An undo step is pushed only when
         /// something was removed.
         /// </summary>
@@ -241,8 +243,7 @@ namespace MelleLor
                 List<LItem> names = new List<LItem>();
                 for (int i = 0; i < GetItemsCount(); i++)
                 {
-                    // The item text has to be at least 8 characters long, or Substring throws.
-                    string number = (mainList.Items[i].Text.Substring(mainList.Items[i].SubItems[0].Text.Length - 8));
+                    string number = TrimPN(mainList.Items[i].Text);
                     names.Add(new LItem() { Name = mainList.Items[i].SubItems[1].Text, PhoneNumber = number, PhoneNumberShort = mainList.Items[i].Text, Index = i });
                 }
                 names.Sort(delegate (LItem a, LItem b) { return b.CompareTo(a); });
@@ -258,7 +259,7 @@ namespace MelleLor
                 {
                     if (names[i].PhoneNumber == i_number)
                     {
-                        // When the compared full text is no longer than the 8-character key, the
+                        // When the compared full text is no longer than the 10-digit key, the
                         // current row is the one marked. Otherwise the earlier row of the pair is
                         // marked. Either way i_number keeps the same key, so a third equal row is
                         // compared against it too.

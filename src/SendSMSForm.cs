@@ -98,8 +98,8 @@ namespace MelleLor
             // otherwise accept them. A newline inside the text would split the GT+AT={...} frame.
             if (c == '\n' || c == '\r') return false;
             // Letters pass only in the ASCII a-z and A-Z ranges, so Cyrillic is refused. Digits,
-            // punctuation, symbols and other control characters such as backspace (8) are allowed.
-            return Char.IsDigit(c) || Char.IsPunctuation(c) || Char.IsNumber(c) || c == 8 ||
+            // spaces, punctuation, symbols and other control characters such as backspace (8) are allowed.
+            return Char.IsDigit(c) || Char.IsPunctuation(c) || Char.IsNumber(c) || c == 8 || c == ' ' ||
                 Char.IsControl(c) || Char.IsSymbol(c) ||
                 (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z');
         }

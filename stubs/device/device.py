@@ -1,9 +1,10 @@
 #!/usr/bin/env python3
 """STAND-IN for the hardware (the GSM relay controller), test support only; not firmware.
 
-It answers the serial protocol of /work/shared/DEVICE.md as the program's parsers read it, from
-the state it keeps for the run (IMEI, firmware version, operator, signal, mode, password, load
-time, relay, up to 4000 numbers in slots at addresses stepping by 8, balance, calls, SMS).
+It answers the device's serial protocol as the program's parsers read it (Device.command below
+holds each command and its reply), from the state it keeps for the run (IMEI, firmware version,
+operator, signal, mode, password, load time, relay, up to 4000 numbers in slots at addresses
+stepping by 8, balance, calls, SMS).
 
 Start (as root, for the link in /dev; Python 3 standard library only):
     python3 stubs/device/device.py [--port /dev/ttyUSB0] [--log FILE] [options, see --help]
@@ -223,9 +224,10 @@ class Device:
             return '+WRPN=%d,%d\r\n' % (addr, stored)
         if cmd == 'SVPN':
             return '+SVPN: %s\r\n' % (self.store(arg) if NUM.match(arg) else 'ERR')
-        if cmd == 'DELPN':
-            if arg in self.slots:
-                self.slots[self.slots.index(arg)] = None
+        if cmd == 'DELPN':       # a stored number matches with or without its leading '+'
+            hit = [i for i, s in enumerate(self.slots) if s and s.lstrip('+') == arg.lstrip('+')]
+            if hit:
+                self.slots[hit[0]] = None
                 return '+DELPN: 1\r\n'
             return '+DELPN: 0\r\n'
         if cmd == 'ERALL':

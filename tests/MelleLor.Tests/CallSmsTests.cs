@@ -116,8 +116,8 @@ namespace MelleLor.Tests
         {
             app.ConnectSettled();
             Form d = Open("sendSMSMenu_Click", "SendSMSForm");
-            Send(d, "+79160000705", "Test1:on/off,100%!", "SMS отправлено!");
-            Assert.Equal("SMS +79160000705 Test1:on/off,100%!", device.WaitLog("SMS +79160000705"));
+            Send(d, "+79160000705", "Test 1: on/off, 100%!", "SMS отправлено!");
+            Assert.Equal("SMS +79160000705 Test 1: on/off, 100%!", device.WaitLog("SMS +79160000705"));
             Close(d);
         }
 

@@ -115,24 +115,31 @@ namespace MelleLor.Tests
         [Fact]
         public void NewListAsksToSaveUnsavedEditsThenCreatesTheFile()
         {
-            string path = Txt("list.txt", "+79991234567\tИван", "+70001112233\tПётр");
+            string path = Xlsx("list.xlsx", new object[] { "Номер", "Имя" }, new object[] { "+79991234567", "Иван" },
+                               new object[] { "+70001112233", "Пётр" });
             Open(path, 2);
 
             // Cancel in the file dialog changes nothing.
             app.Click("новыйСписокToolStripMenuItem_Click");
             Cancel();
-            Assert.EndsWith(" - list.txt", Title);
+            Assert.EndsWith(" - list.xlsx", Title);
             Assert.Equal(2, app.Rows.Length);
 
             DeleteFirstRow();
             app.Click("новыйСписокToolStripMenuItem_Click");
-            Assert.Equal("Сохранить список list.txt?", app.AnswerMessageBox(DialogResult.Yes));
-            string created = Path.Combine(dir, "new.xlsx");
+            Assert.Equal("Сохранить список list.xlsx?", app.AnswerMessageBox(DialogResult.Yes));
+            string created = Path.Combine(dir, "new.txt");
             app.PickFile(created);
-            app.Wait(() => Title.EndsWith(" - new.xlsx"));
+            app.Wait(() => Title.EndsWith(" - new.txt"));
 
-            Assert.Equal(new[] { "Номер\t\t\t\tИмя", "+70001112233\t\tПётр" }, File.ReadAllLines(path));
-            Assert.True(File.Exists(created));
+            using (var book = new XLWorkbook(path))
+            {
+                var ws = book.Worksheet(1);
+                Assert.Equal("A1:B2", ws.RangeUsed().RangeAddress.ToString());
+                Assert.Equal("+70001112233", ws.Cell(2, 1).GetString());
+                Assert.Equal("Пётр", ws.Cell(2, 2).GetString());
+            }
+            Assert.Equal(new[] { "Номер\t\t\t\tИмя" }, File.ReadAllLines(created));
             Assert.Empty(app.Rows);
             Assert.Equal(created, Recent[0]);
         }
@@ -256,7 +263,7 @@ namespace MelleLor.Tests
             Assert.Equal("Сохранить список ?", app.AnswerMessageBox(DialogResult.Yes));
             string saved = Path.Combine(dir, "saved.txt");
             app.PickFile(saved);
-            app.Wait(() => Title.Contains(" - other.txt"));   // a .txt opened over a list is marked edited (ClearList)
+            app.Wait(() => Title.EndsWith(" - other.txt"));
 
             Assert.Equal(new[] { "89991234567|Другой|Нет" }, Shown);
             Assert.True(File.Exists(saved), app.Log);

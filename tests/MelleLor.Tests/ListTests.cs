@@ -234,13 +234,14 @@ namespace MelleLor.Tests
         /// its index fails there (it does not on Windows).
         /// </summary>
         [Fact]
-        public void RemoveDuplicatesMatchesTheLastEightDigitsAndKeepsOne()
+        public void RemoveDuplicatesMatchesTheLastTenDigitsAndKeepsOne()
         {
-            Seed("+79991234567", "+79990000000", "89991234567");
+            // 89261234567 shares only its last 8 digits with the +7/8 pair: a different number.
+            Seed("+79161234567", "89261234567", "89161234567");
             app.Call("найтиToolStripMenuItem1_Click", null, EventArgs.Empty);
             Assert.Equal(2, app.Rows.Length);
-            Assert.Single(Numbers, n => n.EndsWith("91234567"));
-            Assert.Contains("+79990000000", Numbers);
+            Assert.Single(Numbers, n => n.EndsWith("9161234567"));
+            Assert.Contains("89261234567", Numbers);
             Assert.Contains("Завершено. Удалено 1 дубликатов!", app.Log);
             app.Call("undoButton_Click", null, EventArgs.Empty);
             Assert.Equal(3, app.Rows.Length);
@@ -279,16 +280,21 @@ namespace MelleLor.Tests
         }
 
         [Fact]
-        public void SearchCountsMatchingRowsAndFindNextSelectsTheNextMatch()
+        public void SearchCountsMatchingRowsAndFindNextMovesTheSelectionThroughThem()
         {
-            Seed("+79991110001", "+79992220002", "+79993330003", "+79994440004");
+            Seed("+79991110001", "+79992220002", "+79990001333", "+79994440004", "+79995550005");
             app.Ui(() => List.Items[3].SubItems[1].Text = "Иван 0001");
+            app.Ui(() => List.Items[4].SubItems[1].Text = "Пётр 0001");
             app.Ui(() => app.Get<TextBox>("searchBox").Text = "0001");
-            Assert.Equal("Совпадений: 2", Label("matchesStatus"));
+            Assert.Equal("Совпадений: 4", Label("matchesStatus"));
             Assert.Equal("1/1", Label("selectedItemStatus"));
 
-            app.Call("найтиToolStripMenuItem_Click", null, EventArgs.Empty);
-            Assert.True(app.Ui(() => List.Items[3].Selected));
+            // Each step selects only the next match; past the last it wraps to the first.
+            foreach (int row in new[] { 2, 3, 4, 0, 2 })
+            {
+                app.Call("найтиToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { row }, app.Ui(() => List.SelectedIndices.Cast<int>().ToArray()));
+            }
 
             app.Ui(() => app.Get<TextBox>("searchBox").Text = "nothing");
             Assert.Equal("Совпадений: 0", Label("matchesStatus"));

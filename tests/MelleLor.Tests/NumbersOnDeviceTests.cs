@@ -230,14 +230,15 @@ namespace MelleLor.Tests
         [Fact]
         public void DeletingSelectedNumbersDeletesEachOnTheDeviceThenFromTheList()
         {
-            Connect("89031110001", "89031110002", "89031110003");
-            Seed("89031110001", "89031110002", "89031110003", "89031110004");
+            Connect("+79031110001", "89031110002", "89031110003");
+            Seed("+79031110001", "89031110002", "89031110003", "89031110004");
             Select(0, 2, 3);                        // the last is not on the device
 
             app.Click("deleteButton_Click");
             WaitLog("Удалено 2 из 3 номеров");
 
-            Assert.Equal(new[] { "GT+DELPN=89031110001", "GT+DELPN=89031110003", "GT+DELPN=89031110004" }, Received("GT+DELPN"));
+            // The first number goes without its '+' (TimerDeleteNextPNs), and the device takes it so.
+            Assert.Equal(new[] { "GT+DELPN=79031110001", "GT+DELPN=89031110003", "GT+DELPN=89031110004" }, Received("GT+DELPN"));
             app.Wait(() => app.Rows.Length == 1);
             Assert.Equal(new[] { "89031110002" }, Column(0));
             Assert.Equal(1, Numbers());
@@ -253,6 +254,23 @@ namespace MelleLor.Tests
             Assert.Equal(new[] { "GT+ERALL" }, Received("GT+ERALL"));
             Assert.Empty(app.Rows);
             Assert.Equal(0, Numbers());
+        }
+
+        [Fact]
+        public void OpeningATxtListWhileConnectedLeavesTheDevicesNumbers()
+        {
+            Connect("89031110001", "89031110002");
+            Seed("89031110001", "89031110002");
+            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mellelor-connected.txt");
+            System.IO.File.WriteAllLines(path, new[] { "89031110003\tИван" });
+
+            app.Post("ImportDocument", false, path);
+            app.Wait(() => app.Form.Text.Contains(" - mellelor-connected.txt") && app.Rows.Length == 1);
+            Assert.Equal(new[] { "89031110003" }, Column(0));
+            Assert.False(app.Ui(() => app.Form.Text.EndsWith("*")));
+            Assert.Empty(Received("GT+ERALL"));
+            Assert.Equal(2, Numbers());
+            System.IO.File.Delete(path);
         }
 
         [Fact]
