@@ -121,6 +121,45 @@ namespace MelleLor.Tests
             Wait(() => !dialog.Visible);
         }
 
+        /// <summary>Selects exactly the given rows of the main list.</summary>
+        public void Select(params int[] rows)
+        {
+            Ui(() =>
+            {
+                var list = Get<ListView>("mainList");
+                list.SelectedIndices.Clear();
+                foreach (int r in rows) list.Items[r].Selected = true;
+            });
+        }
+
+        /// <summary>
+        /// Types a number into the add/edit dialog. Mono's MaskedTextBox raises TextChanged while
+        /// its Text still holds the prompt characters ("+7999____"), where Windows gives the bare
+        /// text, so the dialog's handler is raised once more with the text as Windows shows it.
+        /// </summary>
+        public void TypeNumber(Form d, string pn)
+        {
+            Ui(() =>
+            {
+                var box = Get<MaskedTextBox>(d, "pnEdit");
+                box.Text = pn;
+                Invoke(d, "pnEdit_TextChanged_1", box, EventArgs.Empty);
+            });
+        }
+
+        /// <summary>Fills the open add/edit dialog and presses OK.</summary>
+        public void AnswerEdit(string pn, string name)
+        {
+            Form d = Dialog("EditItemForm");
+            TypeNumber(d, pn);
+            Ui(() =>
+            {
+                Get<TextBox>(d, "nameEdit").Text = name;
+                Get<Button>(d, "okButton").PerformClick();
+            });
+            Wait(() => !d.Visible);
+        }
+
         public string Log { get { return Ui(() => Get<RichTextBox>("richTextBox1").Text); } }
 
         public string[][] Rows

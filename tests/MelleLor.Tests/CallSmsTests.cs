@@ -176,24 +176,4 @@ namespace MelleLor.Tests
             Close(d);
         }
     }
-
-    /// <summary>Connecting as the device tests do, for the call, SMS and firmware tests.</summary>
-    static class SettledConnection
-    {
-        /// <summary>Connects and waits until the info asked after the password is shown and any
-        /// first-start list sync is over.</summary>
-        public static void ConnectSettled(this App app)
-        {
-            app.Ui(() => app.Get<Label>("pnCountLabel").Text = "");
-            app.Connect();
-            app.Settled();
-        }
-
-        /// <summary>Waits (after pnCountLabel was cleared) for the info and the window's timers.</summary>
-        public static void Settled(this App app)
-        {
-            app.Wait(() => app.Get<Label>("pnCountLabel").Text != "" && !app.Get<bool>("first_start")
-                && !app.Get<Timer>("timer1").Enabled && !app.Get<bool>("is_reading") && !app.Get<bool>("is_writing"));
-        }
-    }
 }

@@ -87,6 +87,22 @@ namespace MelleLor.Tests
             EnterPassword(app, password);
         }
 
+        /// <summary>Connects and waits until the info asked after the password is shown and any
+        /// first-start list sync is over.</summary>
+        public static void ConnectSettled(this App app)
+        {
+            app.Ui(() => app.Get<Label>("pnCountLabel").Text = "");
+            app.Connect();
+            app.Settled();
+        }
+
+        /// <summary>Waits (after pnCountLabel was cleared) for the info and the window's timers.</summary>
+        public static void Settled(this App app)
+        {
+            app.Wait(() => app.Get<Label>("pnCountLabel").Text != "" && !app.Get<bool>("first_start")
+                && !app.Get<System.Windows.Forms.Timer>("timer1").Enabled && !app.Get<bool>("is_reading") && !app.Get<bool>("is_writing"));
+        }
+
         public static void ChoosePort(this App app)
         {
             Form selector = app.Dialog("DeviceSelectorForm");

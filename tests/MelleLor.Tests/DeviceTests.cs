@@ -32,10 +32,7 @@ namespace MelleLor.Tests
         /// </summary>
         void Connect()
         {
-            app.Ui(() => app.Get<Label>("pnCountLabel").Text = "");
-            app.Connect();
-            app.Wait(() => app.Get<Label>("pnCountLabel").Text != "" && !app.Get<bool>("first_start")
-                && !app.Get<Timer>("timer1").Enabled && !app.Get<bool>("is_writing"));
+            app.ConnectSettled();
             app.Call("очиститьToolStripMenuItem1_Click", null, EventArgs.Empty);
             Mark();
         }

@@ -51,14 +51,6 @@ namespace MelleLor.Tests
         bool Enabled(string control) { return app.Ui(() => app.Get<Control>(control).Enabled); }
         string ClipboardText { get { return app.Ui(() => Clipboard.GetText()); } }
         void SetClipboard(string s) { app.Ui(() => Clipboard.SetText(s)); }
-        void Select(params int[] rows)
-        {
-            app.Ui(() =>
-            {
-                List.SelectedIndices.Clear();
-                foreach (int r in rows) List.Items[r].Selected = true;
-            });
-        }
 
         /// <summary>Rows as ImportDocument brings a file in: the loaded list is the undo base.</summary>
         void Seed(params string[] pns)
@@ -69,39 +61,11 @@ namespace MelleLor.Tests
             app.Call("PushUndoRedo", List.Items, -1);
         }
 
-        /// <summary>
-        /// Types a number into the dialog. Mono's MaskedTextBox raises TextChanged while its Text
-        /// still holds the prompt characters ("+7999____"), where Windows gives the bare text, so
-        /// the dialog's handler is raised once more with the text as Windows shows it.
-        /// </summary>
-        void TypeNumber(Form d, string pn)
-        {
-            app.Ui(() =>
-            {
-                var box = App.Get<MaskedTextBox>(d, "pnEdit");
-                box.Text = pn;
-                App.Invoke(d, "pnEdit_TextChanged_1", box, EventArgs.Empty);
-            });
-        }
-
-        /// <summary>Fills the open add/edit dialog and presses OK.</summary>
-        void AnswerEdit(string pn, string name)
-        {
-            Form d = app.Dialog("EditItemForm");
-            TypeNumber(d, pn);
-            app.Ui(() =>
-            {
-                App.Get<TextBox>(d, "nameEdit").Text = name;
-                App.Get<Button>(d, "okButton").PerformClick();
-            });
-            app.Wait(() => !d.Visible);
-        }
-
         void Add(string pn, string name)
         {
             int n = app.Rows.Length;
             app.Click("addItemButton_Click");
-            AnswerEdit(pn, name);
+            app.AnswerEdit(pn, name);
             app.Wait(() => List.Items.Count == n + 1);
         }
 
@@ -121,11 +85,11 @@ namespace MelleLor.Tests
             app.Click("addItemButton_Click");
             Form d = app.Dialog("EditItemForm");
             var ok = App.Get<Button>(d, "okButton");
-            TypeNumber(d, "1234567");
+            app.TypeNumber(d, "1234567");
             Assert.False(app.Ui(() => ok.Enabled));
-            TypeNumber(d, "+79991234567");
+            app.TypeNumber(d, "+79991234567");
             Assert.True(app.Ui(() => ok.Enabled));
-            AnswerEdit("+79991234567", "Иван");
+            app.AnswerEdit("+79991234567", "Иван");
             app.Wait(() => List.Items.Count == 1);
 
             Assert.Equal(new[] { "+79991234567", "Иван", "Нет" }, app.Rows[0]);
@@ -138,7 +102,7 @@ namespace MelleLor.Tests
         {
             Add("+79991234567", "Иван");
             app.Click("addItemButton_Click");
-            AnswerEdit("89991234567", "Пётр");
+            app.AnswerEdit("89991234567", "Пётр");
             Assert.Contains("уже есть в списке (1)", app.AnswerMessageBox(DialogResult.OK));
             Form again = app.Dialog("EditItemForm");
             app.Ui(() => App.Get<Button>(again, "cancelButton").PerformClick());
@@ -150,11 +114,11 @@ namespace MelleLor.Tests
         public void EditChangesTheSelectedRowInPlace()
         {
             Seed("+79990000001", "+79990000002", "+79990000003");
-            Select(1);
+            app.Select(1);
             app.Click("changeItemButton_Click");
             Form d = app.Dialog("EditItemForm");
             Assert.Equal("+79990000002", app.Ui(() => App.Get<MaskedTextBox>(d, "pnEdit").Text));
-            AnswerEdit("+79995555555", "Новое имя");
+            app.AnswerEdit("+79995555555", "Новое имя");
             app.Wait(() => app.Rows[1][0] == "+79995555555");
 
             Assert.Equal(new[] { "+79995555555", "Новое имя", "Нет" }, app.Rows[1]);
@@ -165,7 +129,7 @@ namespace MelleLor.Tests
         public void DeleteRemovesEverySelectedRow()
         {
             Seed("+79990000001", "+79990000002", "+79990000003");
-            Select(0, 2);
+            app.Select(0, 2);
             app.Call("deleteButton_Click", null, EventArgs.Empty);
             Assert.Equal(new[] { "+79990000002" }, Numbers);
             Assert.Equal("Номеров: 1", Label("itemsCountLabel"));
@@ -189,13 +153,13 @@ namespace MelleLor.Tests
         public void CopyAndCutPutNumberTabNameLinesOnTheClipboard()
         {
             Seed("+79990000001", "+79990000002", "+79990000003");
-            Select(0, 2);
+            app.Select(0, 2);
             app.Call("copyMenu_Click", null, EventArgs.Empty);
             string nl = Environment.NewLine;
             Assert.Equal("+79990000001\tИмя +79990000001" + nl + "+79990000003\tИмя +79990000003" + nl, ClipboardText);
             Assert.Equal("Скопировано", Label("actionStatus"));
 
-            Select(1);
+            app.Select(1);
             app.Call("cutMenu_Click", null, EventArgs.Empty);
             Assert.Equal("+79990000002\tИмя +79990000002" + nl, ClipboardText);
             Assert.Equal(new[] { "+79990000001", "+79990000003" }, Numbers);
@@ -205,7 +169,7 @@ namespace MelleLor.Tests
         public void PasteInsertsAfterTheSelectionSkippingBadAndListedNumbers()
         {
             Seed("+79990000001", "+79990000002");
-            Select(0);
+            app.Select(0);
             SetClipboard("+79991111111\tИван\r\n12-34-56\tплохой\r\n+79990000002\tуже есть\r\n89992222222\r\n");
             app.Call("pasteMenu_Click", null, EventArgs.Empty);
 
@@ -320,7 +284,7 @@ namespace MelleLor.Tests
         {
             // F12 as the first add after start, before any list of trimmed numbers was made.
             app.Post("Form1_KeyDown", app.Form, new KeyEventArgs(Keys.F12));
-            AnswerEdit("+79990000001", "А");
+            app.AnswerEdit("+79990000001", "А");
             app.Wait(() => List.Items.Count == 1);
             Seed("+79990000002", "89990000002", "+79990000003");
 
@@ -332,7 +296,7 @@ namespace MelleLor.Tests
             Key(Keys.Control | Keys.D);
             Assert.Equal(3, app.Rows.Length);
 
-            Select(0);
+            app.Select(0);
             FocusList();
             Key(Keys.Control | Keys.X);
             Assert.Equal(2, app.Rows.Length);
@@ -340,7 +304,7 @@ namespace MelleLor.Tests
             FocusList();
             Key(Keys.Control | Keys.V);
             Assert.Contains("+79990000009", Numbers);
-            Select(0);
+            app.Select(0);
             FocusList();
             Key(Keys.Delete);
             Assert.Equal(2, app.Rows.Length);

@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Forms;
 using Xunit;
@@ -40,10 +41,7 @@ namespace MelleLor.Tests
         /// </summary>
         void Connect(params string[] onDevice)
         {
-            app.Ui(() => app.Get<Label>("pnCountLabel").Text = "");
-            app.Connect();
-            app.Wait(() => app.Get<Label>("pnCountLabel").Text != "" && !app.Get<bool>("first_start")
-                && !app.Get<Timer>("timer1").Enabled && !app.Get<bool>("is_reading") && !app.Get<bool>("is_writing"));
+            app.ConnectSettled();
             Erase();
             if (onDevice.Length > 0) device.Send("add " + string.Join(" ", onDevice));
             Assert.Equal(onDevice.Length, Numbers());
@@ -91,33 +89,6 @@ namespace MelleLor.Tests
         {
             var items = pns.Select(p => (ListViewItem)app.Call("CreateItem", p, "Имя " + p, "Нет")).ToArray();
             app.Call("AddItemsRange", new object[] { items });
-        }
-
-        void Select(params int[] rows)
-        {
-            app.Ui(() =>
-            {
-                List.SelectedIndices.Clear();
-                foreach (int r in rows) List.Items[r].Selected = true;
-            });
-        }
-
-        /// <summary>
-        /// Fills the open add/edit dialog and presses OK. Mono's MaskedTextBox raises TextChanged
-        /// while its Text still holds the prompt characters, so the handler is raised once more.
-        /// </summary>
-        void AnswerEdit(string pn, string name)
-        {
-            Form d = app.Dialog("EditItemForm");
-            app.Ui(() =>
-            {
-                var box = App.Get<MaskedTextBox>(d, "pnEdit");
-                box.Text = pn;
-                App.Invoke(d, "pnEdit_TextChanged_1", box, EventArgs.Empty);
-                App.Get<TextBox>(d, "nameEdit").Text = name;
-                App.Get<Button>(d, "okButton").PerformClick();
-            });
-            app.Wait(() => !d.Visible);
         }
 
         /// <summary>Presses the download button and answers its dialog with the named button.</summary>
@@ -203,7 +174,7 @@ namespace MelleLor.Tests
         {
             Connect();
             app.Click("addItemButton_Click");
-            AnswerEdit("+79161234567", "Иван");
+            app.AnswerEdit("+79161234567", "Иван");
             Sent("TX +SVPN: OK");
             app.Wait(() => app.Rows.Length == 1 && app.Rows[0][2] == "Да");
             Assert.Equal(new[] { "+79161234567", "Иван", "Да" }, app.Rows[0]);
@@ -215,9 +186,9 @@ namespace MelleLor.Tests
         {
             Connect("89031110001", "89031110002");
             Seed("89031110001", "89031110002");
-            Select(1);
+            app.Select(1);
             app.Click("changeItemButton_Click");
-            AnswerEdit("89031110009", "Пётр");
+            app.AnswerEdit("89031110009", "Пётр");
             Sent("TX +SVPN: OK");
             app.Wait(() => app.Rows[1][2] == "Да");
 
@@ -232,7 +203,7 @@ namespace MelleLor.Tests
         {
             Connect("+79031110001", "89031110002", "89031110003");
             Seed("+79031110001", "89031110002", "89031110003", "89031110004");
-            Select(0, 2, 3);                        // the last is not on the device
+            app.Select(0, 2, 3);                        // the last is not on the device
 
             app.Click("deleteButton_Click");
             WaitLog("Удалено 2 из 3 номеров");
@@ -261,8 +232,8 @@ namespace MelleLor.Tests
         {
             Connect("89031110001", "89031110002");
             Seed("89031110001", "89031110002");
-            string path = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "mellelor-connected.txt");
-            System.IO.File.WriteAllLines(path, new[] { "89031110003\tИван" });
+            string path = Path.Combine(Path.GetTempPath(), "mellelor-connected.txt");
+            File.WriteAllLines(path, new[] { "89031110003\tИван" });
 
             app.Post("ImportDocument", false, path);
             app.Wait(() => app.Form.Text.Contains(" - mellelor-connected.txt") && app.Rows.Length == 1);
@@ -270,7 +241,7 @@ namespace MelleLor.Tests
             Assert.False(app.Ui(() => app.Form.Text.EndsWith("*")));
             Assert.Empty(Received("GT+ERALL"));
             Assert.Equal(2, Numbers());
-            System.IO.File.Delete(path);
+            File.Delete(path);
         }
 
         [Fact]
