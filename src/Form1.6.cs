@@ -229,9 +229,9 @@ namespace MelleLor
 
         /// <summary>
         /// Removes duplicate numbers. Rows are compared by TrimPN of column 0, its last 10 digits.
-        /// After a descending sort, equal numbers sit next to each other. In each equal pair, one row is
-        /// checked, and the checked rows are removed afterwards. An undo step is pushed only when
-        /// something was removed.
+        /// After a descending sort, equal numbers sit next to each other. In each equal pair, one
+        /// row is checked, and the checked rows are removed afterwards. An undo step is pushed only
+        /// when something was removed.
         /// </summary>
         private void найтиToolStripMenuItem1_Click(object sender, EventArgs e)
         {

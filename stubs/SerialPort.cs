@@ -6,7 +6,6 @@
 // variable see the `new` members; Dispose (the base's way to close) also stops the thread.
 // Under Mono on a pty, preload stubs/device/ptyserial.so so that Open succeeds.
 using System;
-using System.ComponentModel;
 using System.IO.Ports;
 using System.Reflection;
 using System.Threading;
@@ -29,14 +28,7 @@ namespace MelleLor
         public new event SerialDataReceivedEventHandler DataReceived;
 
         public SerialPort() { }
-        public SerialPort(IContainer container) : base(container) { }
-        public SerialPort(string portName) : base(portName) { }
         public SerialPort(string portName, int baudRate) : base(portName, baudRate) { }
-        public SerialPort(string portName, int baudRate, Parity parity) : base(portName, baudRate, parity) { }
-        public SerialPort(string portName, int baudRate, Parity parity, int dataBits)
-            : base(portName, baudRate, parity, dataBits) { }
-        public SerialPort(string portName, int baudRate, Parity parity, int dataBits, StopBits stopBits)
-            : base(portName, baudRate, parity, dataBits, stopBits) { }
 
         public new void Open()
         {
