@@ -79,6 +79,7 @@ namespace MelleLor
                 e.KeyChar = '\0';
                 okButton.PerformClick();
                 toolTip1.Hide(pnEdit);
+                return;
             }
             else
             //ESC - Отмена
@@ -86,6 +87,7 @@ namespace MelleLor
             {
                 cancelButton.PerformClick();
                 toolTip1.Hide(pnEdit);
+                return;
             }
             else
             //Пробел запрещен
@@ -216,7 +218,8 @@ namespace MelleLor
             if (e.Control && e.KeyCode == System.Windows.Forms.Keys.V)
             {
                 // Pasted text replaces the whole field, and only when it passes IsCorrectPN as a
-                // complete number.
+                // complete number; the field's own paste is suppressed.
+                e.SuppressKeyPress = true;
                 try
                 {
                     string pn = Clipboard.GetText();

@@ -243,7 +243,17 @@ namespace MelleLor
                 // thread happen only once.
                 if (conn_thread == null)
                 {
-                    sp.Open();  //Удочерить порт
+                    // A port that is gone or taken ends the upgrade as a silent device does.
+                    try
+                    {
+                        sp.Open();  //Удочерить порт
+                    }
+                    catch
+                    {
+                        connection_result = false;
+                        ConnectionEndEvent();
+                        return;
+                    }
                     sp.WriteLine("GT+REB");  //Перезагрузить
                     conn_thread = new Thread(ConnectionRoutine);
                     conn_thread.Start();
@@ -279,6 +289,25 @@ namespace MelleLor
             this.Invoke(methodInvoker);
         }
 
+        /// <summary>
+        /// Waits on the writer thread for the "+GT: GO" that DataReceivedHandler signals, and takes
+        /// it, so the next wait needs a fresh one. A device silent for 5 s has stopped answering:
+        /// the upload ends with the button enabled, so the window can be closed.
+        /// </summary>
+        private bool WaitGo()
+        {
+            int start = Environment.TickCount;
+            do { } while ((writer_go == false) && (Environment.TickCount - start < 5000));
+            if (writer_go == false)
+            {
+                SetFormText("Устройство не отвечает!");
+                SetButton("Отмена", true);
+                return false;
+            }
+            writer_go = false;
+            return true;
+        }
+
         private void SetButton(string text, bool enabled)
         {
             MethodInvoker methodInvoker = delegate
@@ -309,12 +338,9 @@ namespace MelleLor
                 for (int i = 0; i < 477; i++)
                 {
                     // Each block is announced with its length and checksum, then waits for "+GT:
-                    // GO". The wait has no timeout.
-                    WriteCmd("GT+PDINF=128," + (crcs[i]).ToString());
-                    do { } while (writer_go == false);
-                    // Resetting right after the release means the next wait needs a fresh "+GT:
                     // GO".
-                    writer_go = false;
+                    WriteCmd("GT+PDINF=128," + (crcs[i]).ToString());
+                    if (WaitGo() == false) return;
                     System.Threading.Thread.Sleep(3);
                     //Копировать порцию 128 байтов данных
                     Array.Copy(hexdata, offset, hexpart, 0, 128);
@@ -331,8 +357,7 @@ namespace MelleLor
                         SetFormText("Загрузка (" + (((i * 100) / 477) % 101).ToString() + "%)");
                     }
                     ProgressBarIncrement();
-                    do { } while (writer_go == false);
-                    writer_go = false;
+                    if (WaitGo() == false) return;
                     //Завершение потока - выйти из цикла
                     if ((i == 476) && (a == 1))
                     {
@@ -353,10 +378,10 @@ namespace MelleLor
         {
             try
             {
-                conn_thread.Abort();
-                writer_thread.Abort();
-                conn_thread.Join();
-                writer_thread.Join();
+                conn_thread?.Abort();
+                writer_thread?.Abort();
+                conn_thread?.Join();
+                writer_thread?.Join();
             }
             catch
             {

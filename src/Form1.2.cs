@@ -40,7 +40,7 @@ namespace MelleLor
                                 // first digit.
                                 int index = received.IndexOf("IMEI: ") + 6;
                                 string result_string = "";
-                                while ((char.IsDigit(received[index])) && (index < received.Length))
+                                while ((index < received.Length) && (char.IsDigit(received[index])))
                                 {
                                     result_string += Convert.ToString(received[index]);
                                     index++;
@@ -55,7 +55,7 @@ namespace MelleLor
                                 // dots are taken, so "1.2.3" is kept whole.
                                 int index = received.IndexOf("Firmware version: ") + 18;
                                 string result_string = "";
-                                while ((char.IsDigit(received[index]) || received[index] == '.') && (index < received.Length))
+                                while ((index < received.Length) && (char.IsDigit(received[index]) || received[index] == '.'))
                                 {
                                     result_string += Convert.ToString(received[index]);
                                     index++;
@@ -71,7 +71,7 @@ namespace MelleLor
                                 // the first CR, LF or NUL and is stored upper-cased.
                                 int index = received.IndexOf("Operator: ") + 10;
                                 string result_string = "";
-                                while ((received[index] != 0) && (received[index] != '\r') && (received[index] != '\n') && (index < received.Length))
+                                while ((index < received.Length) && (received[index] != 0) && (received[index] != '\r') && (received[index] != '\n'))
                                 {
                                     result_string += Convert.ToString(Char.ToUpper(received[index]));
                                     index++;
@@ -84,7 +84,7 @@ namespace MelleLor
                             {
                                 int index = received.IndexOf("PN count: ") + 10;
                                 string result_string = "";
-                                while (char.IsDigit(received[index]) && (index < received.Length))
+                                while ((index < received.Length) && char.IsDigit(received[index]))
                                 {
                                     result_string += Convert.ToString(Char.ToUpper(received[index]));
                                     index++;
@@ -108,7 +108,7 @@ namespace MelleLor
                             {
                                 int index = received.IndexOf("Net: ") + 5;
                                 string result_string = "";
-                                while ((char.IsDigit(received[index])) && (index < received.Length))
+                                while ((index < received.Length) && (char.IsDigit(received[index])))
                                 {
                                     result_string += Convert.ToString(Char.ToUpper(received[index]));
                                     index++;
@@ -121,7 +121,7 @@ namespace MelleLor
                             {
                                 int index = received.IndexOf("Time: ") + 6;
                                 string result_string = "";
-                                while ((char.IsDigit(received[index])) && (index < received.Length))
+                                while ((index < received.Length) && (char.IsDigit(received[index])))
                                 {
                                     result_string += Convert.ToString(Char.ToUpper(received[index]));
                                     index++;
@@ -304,7 +304,7 @@ namespace MelleLor
                                 else LogUpdate(-1, -1, "Прочитано " + pn_count.ToString() + " номеров, добавлено - " + added.ToString(), false);
                                 IsReading = false;
                                 IsWriting = false;
-                                this.mainList.EndUpdate();
+                                Invoke(new MethodInvoker(mainList.EndUpdate));
                                 SearchAround();
                                 Search(searchBox.Text, true);
                                 SetProgressBar(0, 100);
@@ -329,7 +329,7 @@ namespace MelleLor
                                 LogUpdate(-1, -1, "Прочитано " + pn_count.ToString() + " номеров", false);
                                 IsReading = false;
                                 IsWriting = false;
-                                this.mainList.EndUpdate();
+                                Invoke(new MethodInvoker(mainList.EndUpdate));
                                 SetProgressBar(0, 100);
                                 SearchAround();
                                 Search(searchBox.Text, true);
@@ -890,8 +890,8 @@ namespace MelleLor
                 }
                 else
                 {
-                    SetChangeMenuEnabled(true);
-                    SetDeleteSelectedEnabled(true);
+                    SetChangeMenuEnabled(false);
+                    SetDeleteSelectedEnabled(false);
                 }
             }
             else

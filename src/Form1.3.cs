@@ -186,15 +186,15 @@ namespace MelleLor
                         SetDownloadEnabled(false);
                         SetUploadEnabled(false);
                     }
-                    // This overrides the add-item rule above. Above 4000 items adding is still
-                    // switched back on whenever no read or write is running.
+                    // This repeats the add-item rule above: adding is off while a read or write is
+                    // running, and above 4000 items.
                     if (IsReading || IsWriting)
                     {
                         SetAddItemEnabled(false);
                     }
                     else
                     {
-                        SetAddItemEnabled(true);
+                        SetAddItemEnabled(GetItemsCount() <= 4000);
                     }
                     if (undoRedo.CanRedo)
                     {
@@ -526,7 +526,7 @@ namespace MelleLor
                                 }
                                 catch
                                 {
-                                    MessageBox.Show("Нет доступа к файлу " + current_filepath + " !");
+                                    MessageBox.Show("Нет доступа к файлу " + saveFileDialog1.FileName + " !");
                                     return;
                                 }
                                 is_editing = false;
@@ -571,6 +571,7 @@ namespace MelleLor
                     if (OpenExcelDocument(openFileDialog1.FileName) == false)
                     {
                         LogUpdate(0, 0, "Ошибка при чтении файла!", true, true);
+                        DestroyExcelApplication();
                         return;
                     }
 
@@ -590,6 +591,8 @@ namespace MelleLor
                         if (lastUsedColumn != 2 && lastUsedColumn != 1)
                         {
                             LogUpdate(0, 0, "Неверный формат файла!", true, true);
+                            CloseExcelDocument();
+                            DestroyExcelApplication();
                             return;
                         }
 
@@ -598,6 +601,8 @@ namespace MelleLor
                         if (lastUsedRow > 4000 + 1)
                         {
                             LogUpdate(0, 0, "Число полей больше " + 4000.ToString() + " !", true, true);
+                            CloseExcelDocument();
+                            DestroyExcelApplication();
                             return;
                         }
 
@@ -612,33 +617,34 @@ namespace MelleLor
                         string name;
 
                         ListViewItem[] items;
+                        int ccc = 0;
 
                         // For a one-row sheet the single row is read directly, and the loop below
-                        // does not run because it starts at row 2. The item created here is not
-                        // put into items.
+                        // does not run because it starts at row 2. The item created here is put
+                        // into items and counted in ccc when its number is valid.
                         if (lastUsedRow == 1)
                         {
                             items = new ListViewItem[1];
-                            if (IsCorrectPN(Convert.ToString(last.Cells[1, 1] as Excel.Range)) == false)
+                            if (IsCorrectPN(Convert.ToString((last.Cells[1, 1] as Excel.Range).Value2)) == false)
                             {
                                 LogUpdate(1, 1, "Строка не содержит телефонного номера или формат номера не правильный", true, true);
                                 pn = " ";
                             }
                             else
                             {
-                                string s = Convert.ToString(last.Cells[1, 1] as Excel.Range);
+                                string s = Convert.ToString((last.Cells[1, 1] as Excel.Range).Value2);
                                 pn = s;
+                                ccc++;
                             }
                             name = Convert.ToString((last.Cells[1, 2] as Excel.Range).Value2);
 
-                            CreateItem(pn, name, "Нет");
+                            items[0] = CreateItem(pn, name, "Нет");
                         }
                         else
                         {
                             items = new ListViewItem[(lastUsedRow - 1)];
                             SetProgressBar(0, lastUsedRow - 1);
                         }
-                        int ccc = 0;
                         mainList.BeginUpdate();
 
                         // Value2 on a multi-cell range returns a 1-based [row, column] array, so
@@ -815,7 +821,15 @@ namespace MelleLor
                             dr = saveFileDialog1.ShowDialog();
                             if (dr == DialogResult.OK)
                             {
-                                PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
+                                try
+                                {
+                                    PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
+                                }
+                                catch
+                                {
+                                    e.Cancel = true;
+                                    return;
+                                }
                             }
                             else if (dr == DialogResult.Cancel)
                             {
@@ -841,7 +855,15 @@ namespace MelleLor
                             dr = saveFileDialog1.ShowDialog();
                             if (dr == DialogResult.OK)
                             {
-                                PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
+                                try
+                                {
+                                    PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
+                                }
+                                catch
+                                {
+                                    e.Cancel = true;
+                                    return;
+                                }
                             }
                             else if (dr == DialogResult.Cancel)
                             {

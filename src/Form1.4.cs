@@ -31,7 +31,8 @@ namespace MelleLor
         /// <summary>
         /// Writes the list to path; an empty path means "save over the current file", so the
         /// extension is taken from current_filename instead. Only ".xlsx" and ".txt" do anything;
-        /// any other extension still logs the file as saved.
+        /// any other extension still logs the file as saved. A failed save is thrown on to the
+        /// caller, once Excel is shut down.
         /// </summary>
         private void PrepareAndSaveExcelDocument(string path)
         {
@@ -126,13 +127,15 @@ namespace MelleLor
                 // depend on the written content.
                 FormatExcelDocument();
 
+                Exception save_error = null;
                 try
                 {
                     SaveExcelDocument(path);
                 }
-                catch
+                catch (Exception ex)
                 {
                     LogUpdate(-1, -1, "savexlsx 8", false, true);
+                    save_error = ex;
                 }
                 try
                 {
@@ -145,6 +148,10 @@ namespace MelleLor
                     LogUpdate(-1, -1, "savexlsx 9", false, true);
                 }
                 DestroyExcelApplication();
+                if (save_error != null)
+                {
+                    throw save_error;
+                }
             }
             else if (ext == ".txt")
             {
@@ -199,7 +206,7 @@ namespace MelleLor
                 if (found_index >= 0)
                 {
                     string found_path = last_paths[found_index];
-                    last_paths[found_index] = last_paths[0];
+                    Array.Copy(last_paths, 0, last_paths, 1, found_index);
                     last_paths[0] = found_path;
                     new_paths = last_paths;
                 }
@@ -348,7 +355,14 @@ namespace MelleLor
             DialogResult result = saveFileDialog1.ShowDialog();
             if (result == DialogResult.OK)
             {
-                PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
+                try
+                {
+                    PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
+                }
+                catch
+                {
+                    return;
+                }
                 RefreshCurrentFileName(saveFileDialog1.FileName);
                 SaveLastPath(saveFileDialog1.FileName);
                 // The list counts as unedited only after the save, rename and recent-path update
@@ -475,8 +489,10 @@ namespace MelleLor
         }
 
         /// <summary>
-        /// A non-empty filename saves there; otherwise the current file path is used. Any existing
-        /// file is deleted first so SaveAs doesn't stop with an overwrite prompt.
+        /// A non-empty filename saves there; otherwise the current file path is used. The list is
+        /// written to a ".tmp" file beside it first (a new name, so SaveAs doesn't stop with an
+        /// overwrite prompt), and only then replaces the existing file, so a failed save leaves
+        /// that file as it was. A failure is logged and thrown on to the caller.
         /// </summary>
         private void SaveExcelDocument(string filename)
         {
@@ -484,13 +500,10 @@ namespace MelleLor
             {
                 try
                 {
-                    if (File.Exists(filename))
-                    {
-                        File.Delete(filename);
-                    }
+                    string temp_filename = Path.ChangeExtension(filename, ".tmp" + Path.GetExtension(filename));
                     if (Path.GetExtension(filename) == ".xlsx")
                     {
-                        sampleWorkbook.SaveAs(filename, Missing.Value,
+                        sampleWorkbook.SaveAs(temp_filename, Missing.Value,
                         Missing.Value, Missing.Value, Missing.Value,
                         Missing.Value, Excel.XlSaveAsAccessMode.xlNoChange,
                         Missing.Value, Missing.Value, Missing.Value,
@@ -498,18 +511,38 @@ namespace MelleLor
                     }
                     else if (Path.GetExtension(filename) == ".txt")
                     {
-                        SavePNsAsTextDocument(filename);
+                        SavePNsAsTextDocument(temp_filename);
                     }
+                    if (File.Exists(filename))
+                    {
+                        File.Delete(filename);
+                    }
+                    File.Move(temp_filename, filename);
                 }
                 catch
                 {
                     LogUpdate(0, 0, "Ошибка при сохранении", true, true);
+                    throw;
                 }
             }
             else
             {
                 try
                 {
+                    string temp_filename = Path.ChangeExtension(current_filepath, ".tmp" + Path.GetExtension(current_filepath));
+                    if (Path.GetExtension(current_filepath) == ".xlsx")
+                    {
+                        sampleWorkbook.SaveAs(temp_filename, Missing.Value,
+                        Missing.Value, Missing.Value, Missing.Value,
+                        Missing.Value, Excel.XlSaveAsAccessMode.xlNoChange,
+                        Missing.Value, Missing.Value, Missing.Value,
+                        Missing.Value, Missing.Value);
+                        SaveLastPath(current_filepath);
+                    }
+                    else if (Path.GetExtension(current_filepath) == ".txt")
+                    {
+                        SavePNsAsTextDocument(temp_filename);
+                    }
                     // If the existing file can't be deleted, it is treated as write-protected and
                     // the save is dropped.
                     if (File.Exists(current_filepath))
@@ -520,27 +553,17 @@ namespace MelleLor
                         }
                         catch
                         {
+                            File.Delete(temp_filename);
                             LogUpdate(-1, -1, "Файл " + current_filepath + " защищен от записи!", false, true);
-                            return;
+                            throw;
                         }
                     }
-                    if (Path.GetExtension(current_filepath) == ".xlsx")
-                    {
-                        sampleWorkbook.SaveAs(current_filepath, Missing.Value,
-                        Missing.Value, Missing.Value, Missing.Value,
-                        Missing.Value, Excel.XlSaveAsAccessMode.xlNoChange,
-                        Missing.Value, Missing.Value, Missing.Value,
-                        Missing.Value, Missing.Value);
-                        SaveLastPath(current_filepath);
-                    }
-                    else if (Path.GetExtension(current_filepath) == ".txt")
-                    {
-                        SavePNsAsTextDocument(current_filepath);
-                    }
+                    File.Move(temp_filename, current_filepath);
                 }
                 catch
                 {
                     LogUpdate(0, 0, "Ошибка при сохранении", false, true);
+                    throw;
                 }
             }
         }
@@ -615,6 +638,7 @@ namespace MelleLor
                     break;
                 }
             }
+            eif.Dispose();
         }
 
         private void addItemButton_Click(object sender, EventArgs e)
@@ -707,7 +731,14 @@ namespace MelleLor
         {
             if (current_filepath != "" && current_filepath != null)
             {
-                PrepareAndSaveExcelDocument("");
+                try
+                {
+                    PrepareAndSaveExcelDocument("");
+                }
+                catch
+                {
+                    return;
+                }
                 is_editing = false;
                 RefreshBehavior();
             }
@@ -719,9 +750,9 @@ namespace MelleLor
         }
 
         /// <summary>
-        /// Asks about saving unsaved changes; Cancel, or cancelling the file dialog, stops
-        /// everything. Then it asks for a new file, clears the list and saves the fresh empty list
-        /// there.
+        /// Asks about saving unsaved changes; Cancel, cancelling the file dialog, or a failed save
+        /// stops everything. Then it asks for a new file, clears the list and saves the fresh empty
+        /// list there.
         /// </summary>
         private void новыйСписокToolStripMenuItem_Click(object sender, EventArgs e)
         {
@@ -735,14 +766,28 @@ namespace MelleLor
                 {
                     if (current_filepath != null && current_filepath != "")
                     {
-                        PrepareAndSaveExcelDocument(current_filepath);
+                        try
+                        {
+                            PrepareAndSaveExcelDocument(current_filepath);
+                        }
+                        catch
+                        {
+                            return;
+                        }
                     }
                     else
                     {
                         result = saveFileDialog1.ShowDialog();
                         if (result == DialogResult.OK)
                         {
-                            PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
+                            try
+                            {
+                                PrepareAndSaveExcelDocument(saveFileDialog1.FileName);
+                            }
+                            catch
+                            {
+                                return;
+                            }
                         }
                         else
                         {
@@ -761,7 +806,17 @@ namespace MelleLor
                 DestroyExcelApplication();
                 CreateExcelApplication();
                 ClearList();
-                SaveExcelDocument(saveFileDialog1.FileName);
+                try
+                {
+                    SaveExcelDocument(saveFileDialog1.FileName);
+                }
+                catch
+                {
+                    // No file for the new list: it stays without one.
+                    RefreshCurrentFileName("");
+                    RefreshBehavior();
+                    return;
+                }
 
                 RefreshCurrentFileName(saveFileDialog1.FileName);
                 SaveLastPath(saveFileDialog1.FileName);

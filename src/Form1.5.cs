@@ -131,7 +131,15 @@ namespace MelleLor
 
                 char[] splitSymbolList = new char[] { '\t' };
                 string[] splitPNsList = new string[] { "\r\n" };
-                string clp = Clipboard.GetText(TextDataFormat.UnicodeText);
+                string clp = "";
+                try
+                {
+                    clp = Clipboard.GetText(TextDataFormat.UnicodeText);
+                }
+                catch
+                {
+                    // The clipboard is held by another program: nothing is pasted.
+                }
                 // Rows are split on CRLF and columns on a tab: number first, then an optional
                 // name. Rows with an invalid number, including a blank trailing row, are skipped.
                 string[] numbers = clp.Split(splitPNsList, StringSplitOptions.None);
@@ -644,7 +652,7 @@ namespace MelleLor
             // Only digits, '*', '#' and backspace are allowed, up to 16 characters, unless text is
             // selected. Return sends the request instead of being typed.
             if(!Char.IsDigit(e.KeyChar) || ussdTB.Text.Length >= 16)
-                if (e.KeyChar != '*' && e.KeyChar != '#' && e.KeyChar != (char)8 && ussdTB.SelectedText.Length == 0)
+                if ((e.KeyChar != '*' && e.KeyChar != '#' || ussdTB.Text.Length >= 16) && e.KeyChar != (char)8 && ussdTB.SelectedText.Length == 0)
                 {
                     if (e.KeyChar == Convert.ToChar(Keys.Return))
                     {
@@ -667,7 +675,8 @@ namespace MelleLor
                         toolTip1.IsBalloon = true;
                     }
 
-                    sendUSSDbutton.Enabled = false;
+                    // The text stays as it was, and so does whether it can be sent.
+                    sendUSSDbutton.Enabled = ussdTB.Text.EndsWith("#");
 
                     return;
                 }
@@ -982,10 +991,11 @@ namespace MelleLor
                     {
                         com_name = "";
                     }
-
+                    cf.Dispose();
                 }
 
             }
+            devsel_form.Dispose();
         }
 
         /// <summary>

@@ -18,8 +18,8 @@ namespace MelleLor
         /// around set to true, rebuilds founded_indexes and greys out the cells that do not match.
         /// Repeating the same text moves the selection to the next match after the current
         /// selection, and wraps to the first match once past the last. Empty text restores the
-        /// default item style. Everything runs through Invoke, so calls from worker threads reach
-        /// the list on the UI thread.
+        /// default item style and leaves no matches. Everything runs through Invoke, so calls from
+        /// worker threads reach the list on the UI thread.
         /// </summary>
         private void Search(string text, bool around)
         {
@@ -129,16 +129,16 @@ namespace MelleLor
                             }
                         }
                     }
-                    // The raw box text is stored, not the lowered text. A search typed with
-                    // capitals therefore never equals the lowered text next time, so it keeps
-                    // being treated as a new search.
-                    text_to_search = searchBox.Text;
+                    // The lowered text is stored, so the same text typed with capitals is
+                    // recognised next time and steps to the next match.
+                    text_to_search = text;
                 }
                 else
                 {
                     if (text == "")
                     {
                         text_to_search = "";
+                        founded_indexes = new List<int[]>();
                         for (int i = 0; i < GetItemsCount(); i++)
                         {
                             mainList.Items[i].UseItemStyleForSubItems = true;
@@ -901,15 +901,24 @@ namespace MelleLor
 
         /// <summary>
         /// The upgrade form needs the port, so an open port is closed first and reopened after the
-        /// form shows. The sleeps give the port time to be released and taken back. A bad checksum
-        /// stops the upgrade before the port is touched.
+        /// form shows. The sleeps give the port time to be released and taken back. A bad checksum,
+        /// or a file that can't be read or is too short, stops the upgrade before the port is
+        /// touched.
         /// </summary>
         private void firmwareUpgradeMenu_Click(object sender, EventArgs e)
         {
             firmDialog.FileName = "";
             if (firmDialog.ShowDialog() == DialogResult.OK)
             {
-                firm_data data = ReadFirmwareFile(firmDialog.FileName);
+                firm_data data = new firm_data();
+                try
+                {
+                    data = ReadFirmwareFile(firmDialog.FileName);
+                }
+                catch
+                {
+                    // An unreadable or short file is damaged too: hex stays null.
+                }
                 if (data.hex == null)
                 {
                     MessageBox.Show("Файл " + firmDialog.FileName + " поврежден!");

@@ -32,7 +32,9 @@ namespace MelleLor
 
         /// <summary>
         /// Either a "4" or an "error" reply sets wait_resp to true, which callButton_Click reads as
-        /// a failure. A "+cmgs:" or "SMS SND" reply clears it and re-enables sending.
+        /// a failure, shows the failure and re-enables sending, also when it comes after the text.
+        /// A "+cmgs:" or "SMS SND" reply clears it and re-enables sending. Replies build up in
+        /// received until one of these markers is in it.
         /// </summary>
         private void DataReceivedHandler(object sender, SerialDataReceivedEventArgs e)
         {
@@ -42,10 +44,14 @@ namespace MelleLor
                 if (received.Contains("+ATRESP: \"4\""))
                 {
                     wait_resp = true;
+                    SetFormBehavior("SMS не отправлено");
+                    SetSendButtonEnabled(true);
                 }
                 else if (received.Contains("+ATRESP: \"error\""))
                 {
                     wait_resp = true;
+                    SetFormBehavior("SMS не отправлено");
+                    SetSendButtonEnabled(true);
                 }
                 else if (received.Contains("+ATRESP: \"+cmgs: ") ||
                     received.Contains("+GT: SMS SND"))
@@ -56,8 +62,11 @@ namespace MelleLor
                     SetFormBehavior("SMS отправлено!");
                     SetSendButtonEnabled(true);
                 }
-                // The buffer is cleared after every read, matched or not. A reply marker must
-                // therefore arrive within a single DataReceived chunk to be recognised.
+                else
+                {
+                    // No reply marker yet: the text stays for the rest to arrive.
+                    return;
+                }
                 received = "";
             }
             catch
@@ -89,14 +98,18 @@ namespace MelleLor
 
         private void SetSendButtonEnabled(Boolean e)
         {
-            sendButton.Enabled = e;
+            this.Invoke((MethodInvoker)delegate
+            {
+                sendButton.Enabled = e;
+            });
         }
 
         private static bool IsAllowedSmsChar(char c)
         {
-            // Line breaks are rejected before the broad checks because Char.IsControl would
-            // otherwise accept them. A newline inside the text would split the GT+AT={...} frame.
-            if (c == '\n' || c == '\r') return false;
+            // Line breaks, '}', Ctrl+Z (26) and Escape (27) are rejected before the broad checks
+            // because Char.IsControl and Char.IsPunctuation would otherwise accept them. Inside the
+            // text they would split the GT+AT={...} frame, send the message or abort it.
+            if (c == '\n' || c == '\r' || c == '}' || c == 26 || c == 27) return false;
             // Letters pass only in the ASCII a-z and A-Z ranges, so Cyrillic is refused. Digits,
             // spaces, punctuation, symbols and other control characters such as backspace (8) are allowed.
             return Char.IsDigit(c) || Char.IsPunctuation(c) || Char.IsNumber(c) || c == 8 || c == ' ' ||

@@ -116,9 +116,8 @@ namespace MelleLor
                 {
                     for (int i = 0; i < nyListView1.Items.Count; i++)
                     {
-                        // The duplicate check is skipped in edit mode, so editing can give a row
-                        // an IMEI that another row already has.
-                        if (nyListView1.Items[i].Text == form.metroTextBox1.Text && addButton.Text != "Изменить")
+                        // In edit mode the selected row itself is left out of the duplicate check.
+                        if (nyListView1.Items[i].Text == form.metroTextBox1.Text && (addButton.Text != "Изменить" || !nyListView1.Items[i].Selected))
                         {
                             MessageBox.Show("IMEI " + form.metroTextBox1.Text + " уже существует!");
                             return;

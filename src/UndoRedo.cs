@@ -84,7 +84,7 @@ namespace MelleLor
 
         public bool Undo()
         {
-            if (operations_count > 0)
+            if (undo_count > 0)
             {
                 undo_count--;
                 redo_count++;
@@ -105,7 +105,7 @@ namespace MelleLor
 
         public bool Redo()
         {
-            if (operations_count > 0)
+            if (redo_count > 0)
             {
                 undo_count++;
                 redo_count--;

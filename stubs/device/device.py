@@ -24,6 +24,8 @@ Standard input, one word a line, makes it act by itself (unsolicited lines end w
     load 0|1         -> +GTLOAD: <0|1>              (relay switched; state too)
     ready            -> +GT: READY                  (as after a restart)
     poff             -> +GT: POFF                   (aborts a firmware upload)
+    mute 1|0         stops / resumes every answer (a device that hangs; what it would send is lost)
+    chunk <n>        writes each answer n bytes at a time, 50 ms apart (0: whole, as usual)
     send <text>      -> <text>                      (any line, as is)
     add <number>...  stores numbers silently; signal <n>, operator <name>, balance <x> set state
     state            logs a STATE line;  quit        exits
@@ -33,7 +35,7 @@ Log (--log FILE, truncated at start; default stderr), one event a line, flushed:
     START port=<port> pty=<pts>   PORT opened|closed   READY   STDIN <line>
     RX <command or GT+AT frame>   TX <bytes written, CR/LF shown as \\r \\n>   TX DROPPED ...
     AUTH <pin> <1|0>   DIAL <number>   DIAL REFUSED <x>   HANGUP <number>   SMS <number> <text>
-    SMS REFUSED <x>   SMS ABORTED <number>   USSD <code> <answer>   SAVE|ADD <number> OK|EXI|OVF
+    SMS REFUSED <x>   SMS FAILED <number> (no balance)   SMS ABORTED <number>   USSD <code> <answer>   SAVE|ADD <number> OK|EXI|OVF
     UNKNOWN <line>   IGNORED (restarting) <line>   REBOOT   STATE mode=.. password=.. ...
     FIRMWARE start | FIRMWARE PPART <n> | FIRMWARE pass <p> blocks <n> sha1 <hex of the raw bytes>
     FIRMWARE pass <p> crcs <c1,c2,...> | FIRMWARE done | FIRMWARE aborted <why>
@@ -58,6 +60,7 @@ class Device:
         self.relay = 0
         self.buf = b''
         self.timers = []                    # (due time, function)
+        self.muted, self.chunk = False, 0   # see mute / chunk on standard input
         self.mode_st = 'run'                # run | boot (restart window) | wp | prog | raw
         self.call = None                    # number of the active call
         self.sms = None                     # [number, text] while AT+CMGS takes the text
@@ -82,12 +85,17 @@ class Device:
         if not self.open:                   # as on a real line: lost while the port is closed
             self.log('TX DROPPED (port closed) ' + shown)
             return
+        if self.muted:
+            self.log('TX DROPPED (muted) ' + shown)
+            return
         if text.replace('+GT: GO\r\n', ''):  # each block's GO is not logged
             self.log('TX ' + shown)
         end = time.time() + 2
         while data and time.time() < end:
             try:
-                data = data[os.write(self.fd, data):]
+                data = data[os.write(self.fd, data[:self.chunk or len(data)]):]
+                if self.chunk and data:
+                    time.sleep(0.05)
             except BlockingIOError:
                 select.select([], [self.fd], [], 0.1)
             except OSError:                 # EIO: closed meanwhile
@@ -277,6 +285,9 @@ class Device:
             if '\x1a' not in body:
                 return ''
             num, text = self.sms; self.sms = None
+            if self.balance < self.a.sms_cost:
+                self.log('SMS FAILED %s (no balance)' % num)
+                return q('error')
             self.sms_ref = (self.sms_ref + 1) % 256
             self.balance -= self.a.sms_cost
             self.log('SMS %s %s' % (num, text))
@@ -394,6 +405,10 @@ class Device:
             self.mode_st = 'run'; self.send('+GT: READY\r\n')
         elif w == 'poff':
             self.abort('by stdin')
+        elif w == 'mute' and rest in ('0', '1'):
+            self.muted = rest == '1'
+        elif w == 'chunk' and rest.isdigit():
+            self.chunk = int(rest)
         elif w == 'send':
             self.send(rest + '\r\n')
         elif w == 'add':

@@ -122,6 +122,25 @@ namespace MelleLor.Tests
         }
 
         [Fact]
+        public void AnAnswerInPiecesIsStillReadAndAFailureAfterTheTextIsShown()
+        {
+            app.ConnectSettled();
+            Form d = Open("sendSMSMenu_Click", "SendSMSForm");
+            device.Send("chunk 4");
+            try { Send(d, "+79160000708", "in pieces", "SMS отправлено!"); }
+            finally { device.Send("chunk 0"); }
+            device.WaitLog("SMS +79160000708 in pieces");
+
+            // No money: the modem refuses once the text is written, and Send comes back on.
+            device.Send("balance 0");
+            try { Send(d, "+79160000709", "no money", "SMS не отправлено"); }
+            finally { device.Send("balance 100"); }
+            device.WaitLog("SMS FAILED +79160000709");
+            app.Wait(() => App.Get<Button>(d, "sendButton").Enabled);
+            Close(d);
+        }
+
+        [Fact]
         public void AnSmsToTheSelectedRowGoesToItsNumber()
         {
             app.ConnectSettled();

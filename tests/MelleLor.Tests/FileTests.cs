@@ -63,6 +63,10 @@ namespace MelleLor.Tests
             Assert.Equal(new[] { "+79991234567|Иван|Нет", "89991234567|Пётр|Нет", "+70001112233||Нет" }, Shown);
             Assert.Contains("[4, 1] " + BadRow, app.Log);
             Assert.Contains("Ошибок - 1.", app.Log);
+
+            // A sheet of one row holds no header: that row is the list.
+            Open(Xlsx("one.xlsx", new object[] { "+79161234567", "Анна" }), 1);
+            Assert.Equal(new[] { "+79161234567|Анна|Нет" }, Shown);
         }
 
         [Fact]
@@ -87,6 +91,23 @@ namespace MelleLor.Tests
                 Assert.Equal("+70001112233", ws.Cell(2, 1).GetString());
                 Assert.Equal("Пётр", ws.Cell(2, 2).GetString());
             }
+        }
+
+        [Fact]
+        public void ASaveThatFailsLeavesTheListUnsaved()
+        {
+            string gone = Path.Combine(dir, "gone");
+            Directory.CreateDirectory(gone);
+            string path = Path.Combine(gone, "list.txt");
+            File.WriteAllLines(path, new[] { "+79991234567\tИван", "+70001112233\tПётр" });
+            Open(path, 2);
+            DeleteFirstRow();
+            Directory.Delete(gone, true);
+
+            app.Click("сохранитьToolStripMenuItem_Click");
+            app.Wait(() => app.Log.Contains("Ошибка при сохранении"));
+            Assert.DoesNotContain("сохранен!", app.Log);
+            Assert.EndsWith(" - list.txt*", Title);
         }
 
         [Fact]

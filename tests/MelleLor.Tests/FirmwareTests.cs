@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -93,7 +94,57 @@ namespace MelleLor.Tests
             ChooseFirmware(path);
             Assert.Equal("Файл " + path + " поврежден!", app.AnswerMessageBox(DialogResult.OK));
             Assert.True(app.Ui(() => app.Get<SerialPort>("sp").IsOpen));
+
+            // A file too short to hold the image is damaged too.
+            File.WriteAllBytes(path, new byte[100]);
+            ChooseFirmware(path);
+            Assert.Equal("Файл " + path + " поврежден!", app.AnswerMessageBox(DialogResult.OK));
             Assert.DoesNotContain(Since(mark), l => l.StartsWith("PORT") || l.StartsWith("RX"));
+        }
+
+        [Fact]
+        public void ADeviceThatStopsAnsweringEndsTheUploadAndTheWindowCanBeClosed()
+        {
+            Firmware.Make(path);
+            app.ConnectSettled();
+            int mark = Mark;
+            ChooseFirmware(path);
+            Form up = app.Dialog("FirmwareUpgradeForm");
+            app.Wait(() => up.Text.StartsWith("Загрузка ("), true, Upload);
+            device.Send("mute 1");
+            try
+            {
+                app.Wait(() => up.Text == "Устройство не отвечает!");
+                app.Ui(() => App.Get<Button>(up, "cancelButton").PerformClick());
+                app.Wait(() => !up.Visible);
+                app.Wait(() => Since(mark).Contains("READY"), false, 30000);   // the bootloader gives up
+            }
+            finally { device.Send("mute 0"); }
+        }
+
+        [Fact]
+        public void AnAdapterUnpluggedAfterItWasChosenEndsTheUpgradeAndTheWindowCanBeClosed()
+        {
+            const string adapter = "/dev/ttyUSB9";  // the stand-in's line under a second name
+            Firmware.Make(path);
+            app.Disconnect();
+            Process.Start("sh", "-c \"ln -sfn $(readlink " + Device.Port + ") " + adapter + "\"").WaitForExit();
+            try
+            {
+                ChooseFirmware(path);
+                Form selector = app.Dialog("DeviceSelectorForm");
+                app.Ui(() =>
+                {
+                    App.Get<ListBox>(selector, "comPortList").SelectedItem = adapter;
+                    App.Get<Button>(selector, "okButton").PerformClick();
+                });
+                Form up = app.Dialog("FirmwareUpgradeForm");
+                Process.Start("rm", "-f " + adapter).WaitForExit();   // unplugged before the first tick
+                app.Wait(() => up.Text == "Устройство не отвечает!");
+                app.Ui(() => App.Get<Button>(up, "cancelButton").PerformClick());
+                app.Wait(() => !up.Visible);
+            }
+            finally { Process.Start("rm", "-f " + adapter).WaitForExit(); }
         }
 
         [Fact]

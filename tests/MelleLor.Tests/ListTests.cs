@@ -262,6 +262,21 @@ namespace MelleLor.Tests
 
             app.Ui(() => app.Get<TextBox>("searchBox").Text = "nothing");
             Assert.Equal("Совпадений: 0", Label("matchesStatus"));
+
+            // Capitals step through their matches too; an emptied box has no matches left.
+            app.Ui(() => app.Get<TextBox>("searchBox").Text = "Иван");
+            Assert.Equal("Совпадений: 1", Label("matchesStatus"));
+            app.Ui(() => List.Items[1].SubItems[1].Text = "Иван 2");
+            app.Ui(() => app.Get<TextBox>("searchBox").Text = "Иван 0001");
+            app.Ui(() => app.Get<TextBox>("searchBox").Text = "Иван");
+            foreach (int row in new[] { 1, 3 })
+            {
+                app.Call("найтиToolStripMenuItem_Click", null, EventArgs.Empty);
+                Assert.Equal(new[] { row }, app.Ui(() => List.SelectedIndices.Cast<int>().ToArray()));
+            }
+            app.Ui(() => app.Get<TextBox>("searchBox").Text = "");
+            Assert.Equal("Совпадений: 0", Label("matchesStatus"));
+            Assert.Empty(app.Ui(() => List.SelectedIndices.Cast<int>().ToArray()));
         }
 
         [Fact]
