@@ -652,7 +652,7 @@ namespace MelleLor
             // Only digits, '*', '#' and backspace are allowed, up to 16 characters, unless text is
             // selected. Return sends the request instead of being typed.
             if(!Char.IsDigit(e.KeyChar) || ussdTB.Text.Length >= 16)
-                if ((e.KeyChar != '*' && e.KeyChar != '#' || ussdTB.Text.Length >= 16) && e.KeyChar != (char)8 && ussdTB.SelectedText.Length == 0)
+                if (((e.KeyChar != '*' && e.KeyChar != '#') || ussdTB.Text.Length >= 16) && e.KeyChar != (char)8 && ussdTB.SelectedText.Length == 0)
                 {
                     if (e.KeyChar == Convert.ToChar(Keys.Return))
                     {
