@@ -35,7 +35,8 @@ Log (--log FILE, truncated at start; default stderr), one event a line, flushed:
     START port=<port> pty=<pts>   PORT opened|closed   READY   STDIN <line>
     RX <command or GT+AT frame>   TX <bytes written, CR/LF shown as \\r \\n>   TX DROPPED ...
     AUTH <pin> <1|0>   DIAL <number>   DIAL REFUSED <x>   HANGUP <number>   SMS <number> <text>
-    SMS REFUSED <x>   SMS FAILED <number> (no balance)   SMS ABORTED <number>   USSD <code> <answer>   SAVE|ADD <number> OK|EXI|OVF
+    SMS REFUSED <x>   SMS FAILED <number> (no balance)   SMS ABORTED <number>   USSD <code> <answer>
+    SAVE|ADD <number> OK|EXI|OVF
     UNKNOWN <line>   IGNORED (restarting) <line>   REBOOT   STATE mode=.. password=.. ...
     FIRMWARE start | FIRMWARE PPART <n> | FIRMWARE pass <p> blocks <n> sha1 <hex of the raw bytes>
     FIRMWARE pass <p> crcs <c1,c2,...> | FIRMWARE done | FIRMWARE aborted <why>

@@ -157,11 +157,11 @@ namespace MelleLor.Tests
         {
             app.ConnectSettled();
             Form d = Open("sendSMSMenu_Click", "SendSMSForm");
-            int mark = device.Log.Length - 1;
+            device.Mark();
             app.Ui(() => { Box(d, "pnEdit").Text = "+79160000707"; Box(d, "smsBox").Text = "Привет"; });
             Press(d, "sendButton");
             Assert.Equal("Сообщение не должно содержать кириллицы и символов переноса!", app.AnswerMessageBox(DialogResult.OK));
-            Assert.DoesNotContain(device.Log.Skip(mark), l => l.Contains("CMGS"));
+            Assert.DoesNotContain(device.Since, l => l.Contains("CMGS"));
             Close(d);
         }
 
@@ -170,10 +170,10 @@ namespace MelleLor.Tests
         {
             app.ConnectSettled();
             Form d = Open("sendSMSMenu_Click", "SendSMSForm");
-            int mark = device.Log.Length - 1;
+            device.Mark();
             Send(d, "12", "never-sent", "SMS не отправлено");
             device.WaitLog("SMS REFUSED 12");
-            Assert.DoesNotContain(device.Log.Skip(mark), l => l.Contains("never-sent"));
+            Assert.DoesNotContain(device.Since, l => l.Contains("never-sent"));
             Assert.True(app.Ui(() => App.Get<Button>(d, "sendButton").Enabled));
             Close(d);
         }

@@ -48,10 +48,29 @@ namespace MelleLor.Tests
         /// <summary>Waits until the stand-in's log holds a line starting with prefix; returns it.</summary>
         public string WaitLog(string prefix, int ms = 15000)
         {
+            return Wait(() => Log.LastOrDefault(l => l.StartsWith(prefix)), prefix, ms);
+        }
+
+        int mark;                                   // the log's length when the job started
+
+        /// <summary>Remembers where the log ends now: Since and Sent look only after it.</summary>
+        public void Mark() { mark = Log.Length - 1; }
+
+        /// <summary>The log's lines since Mark().</summary>
+        public string[] Since { get { return Log.Skip(mark).ToArray(); } }
+
+        /// <summary>Waits for a log line since Mark() that starts with prefix; returns it.</summary>
+        public string Sent(string prefix)
+        {
+            return Wait(() => Since.FirstOrDefault(l => l.StartsWith(prefix)), prefix, 15000);
+        }
+
+        static string Wait(Func<string> find, string prefix, int ms)
+        {
             var sw = Stopwatch.StartNew();
             while (sw.ElapsedMilliseconds < ms)
             {
-                string hit = Log.LastOrDefault(l => l.StartsWith(prefix));
+                string hit = find();
                 if (hit != null) return hit;
                 Thread.Sleep(50);
             }

@@ -15,7 +15,6 @@ namespace MelleLor.Tests
     {
         readonly App app;
         readonly Device device;
-        int mark;                                   // the device log's length when the job started
         public DeviceTests(AppFixture f) { app = f.App; device = f.Device; }
         public void Dispose()
         {
@@ -34,18 +33,7 @@ namespace MelleLor.Tests
         {
             app.ConnectSettled();
             app.Call("очиститьToolStripMenuItem1_Click", null, EventArgs.Empty);
-            Mark();
-        }
-
-        void Mark() { mark = device.Log.Length - 1; }
-        string[] Since { get { return device.Log.Skip(mark).ToArray(); } }
-
-        /// <summary>Waits for a device log line since Mark() that starts with prefix.</summary>
-        string Sent(string prefix)
-        {
-            string hit = null;
-            app.Wait(() => (hit = Since.FirstOrDefault(l => l.StartsWith(prefix))) != null, false);
-            return hit;
+            device.Mark();
         }
 
         void Click(string handler) { app.Call(handler, null, EventArgs.Empty); }
@@ -123,7 +111,7 @@ namespace MelleLor.Tests
             Assert.Equal("", app.Status("comPortStatus"));
             Assert.Equal("Не подтвержден", app.Status("authStatus"));
             Assert.False(DevicePanels);
-            Assert.Equal("PORT closed", Sent("PORT closed"));
+            Assert.Equal("PORT closed", device.Sent("PORT closed"));
 
             Connect();
             Assert.Equal("Подключено", app.Status("connectedStatus"));
@@ -172,7 +160,7 @@ namespace MelleLor.Tests
                 SaveSettings(1, "2222", "01,00:01:30");
                 Assert.Contains("mode=1 password=2222 load_time=86490 ", device.State());
                 Assert.Equal(new[] { "RX GT+WRMODE=1", "RX GT+WRPWD=2222", "RX GT+WRLTIME=86490" },
-                    Since.Where(l => l.StartsWith("RX GT+WR")).ToArray());
+                    device.Since.Where(l => l.StartsWith("RX GT+WR")).ToArray());
                 Assert.Equal("Режим работы: доступ", Text("deviceModeLabel"));
                 Assert.Equal("Время нагрузки: 1,00:01:30", Text("loadTimeLabel"));
                 Assert.Contains("Пароль сохранен успешно\nРежим настроен успешно\nВремя настроено успешно", app.Log);
@@ -194,7 +182,7 @@ namespace MelleLor.Tests
             Assert.Equal(0, app.Ui(() => app.Get<ComboBox>("modeSelector").SelectedIndex));
             Assert.Equal("1111", Text("passwordTB"));
             // Under Mono loadTimeTB drops its text when RefreshTimeTB puts the mask back (known quirk).
-            Assert.DoesNotContain(Since, l => l.StartsWith("RX"));
+            Assert.DoesNotContain(device.Since, l => l.StartsWith("RX"));
         }
 
         [Fact]
@@ -211,7 +199,7 @@ namespace MelleLor.Tests
             Assert.True(Enabled("sendUSSDbutton"));
             Click("sendUSSDbutton_Click");
             Assert.Contains("Запрос *100# отправлен", app.Log);
-            string answer = Sent("USSD *100# ").Substring("USSD *100# ".Length);
+            string answer = device.Sent("USSD *100# ").Substring("USSD *100# ".Length);
             WaitLog("Ответ на USSD запрос *100#: " + answer);
             Assert.StartsWith("Balance: ", answer);
             Assert.Equal("USSD ответ получен", app.Status("actionStatus"));
@@ -227,13 +215,13 @@ namespace MelleLor.Tests
             Assert.Equal("Включить реле", Text("relayButton"));
 
             Click("toggleLoadMenu_Click");
-            Sent("RX GT+GTLOAD=1");
+            device.Sent("RX GT+GTLOAD=1");
             app.Wait(() => app.Status("loadStateLabel") == "Нагрузка включена");
             Assert.Equal("Отключить реле", Text("relayButton"));
             Assert.Contains("relay=1", device.State());
 
             Click("toggleLoadMenu_Click");
-            Sent("RX GT+GTLOAD=0");
+            device.Sent("RX GT+GTLOAD=0");
             app.Wait(() => app.Status("loadStateLabel") == "Нагрузка отключена");
             Assert.Equal("Включить реле", Text("relayButton"));
             Assert.Contains("relay=0", device.State());
@@ -245,7 +233,7 @@ namespace MelleLor.Tests
             Connect();
             Assert.Equal("Вы уверены, что хотите перезагрузить устройство?",
                 Confirm("перезагрузкаToolStripMenuItem_Click", DialogResult.Yes));
-            Sent("REBOOT");
+            device.Sent("REBOOT");
             Assert.Contains("Перезагрузка...", app.Log);
             // No window manager here: the window is activated as one would after the message box.
             app.Call("OnActivated", EventArgs.Empty);
@@ -301,7 +289,7 @@ namespace MelleLor.Tests
             Confirm("перезагрузкаToolStripMenuItem_Click", DialogResult.No);
             Confirm("возвратКЗаводскимНастройкамToolStripMenuItem_Click", DialogResult.No);
             Confirm("очиститьПамятьНомеровToolStripMenuItem_Click", DialogResult.No);
-            Assert.DoesNotContain(Since, l => l.StartsWith("RX"));
+            Assert.DoesNotContain(device.Since, l => l.StartsWith("RX"));
             Assert.False(app.Get<bool>("is_writing"));
             Assert.Equal("", app.Log);
         }
@@ -318,8 +306,8 @@ namespace MelleLor.Tests
             Assert.False(app.Get<bool>("is_writing"));
             Assert.False(app.Get<Timer>("timer1").Enabled);
             Assert.True(DevicePanels && Enabled("relayButton"));
-            Sent("RX GT+LOCKSIMCOM=0");
-            Sent("TX +USSD: ");                         // the late answer, before the port closes
+            device.Sent("RX GT+LOCKSIMCOM=0");
+            device.Sent("TX +USSD: ");                         // the late answer, before the port closes
         }
 
         [Fact]

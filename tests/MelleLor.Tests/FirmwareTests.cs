@@ -23,8 +23,6 @@ namespace MelleLor.Tests
         public FirmwareTests(AppFixture f) { app = f.App; device = f.Device; }
         public void Dispose() { app.Disconnect(); File.Delete(path); }
 
-        int Mark { get { return device.Log.Length - 1; } }
-        string[] Since(int mark) { return device.Log.Skip(mark).ToArray(); }
 
         /// <summary>
         /// Opens the menu and picks the file in its OpenFileDialog as a user does: the name typed
@@ -48,14 +46,14 @@ namespace MelleLor.Tests
         /// Waits for the upgrade to end, checks what the stand-in received, closes the form and
         /// waits for the device's restart.
         /// </summary>
-        void UpgradeEnds(byte[] table, int mark)
+        void UpgradeEnds(byte[] table)
         {
             Form up = app.Dialog("FirmwareUpgradeForm");
             app.Wait(() => up.Text == "Загрузка завершена!", true, Upload);
             Assert.True(app.Ui(() => App.Get<Button>(up, "cancelButton").Enabled));
             string sha1 = BitConverter.ToString(SHA1.Create().ComputeHash(File.ReadAllBytes(path), 0, 477 * 128))
                 .Replace("-", "").ToLowerInvariant();
-            string[] log = Since(mark);
+            string[] log = device.Since;
             foreach (int pass in new[] { 1, 2 })
             {
                 Assert.Contains("FIRMWARE pass " + pass + " blocks 477 sha1 " + sha1, log);
@@ -63,7 +61,7 @@ namespace MelleLor.Tests
             }
             app.Ui(() => App.Get<Button>(up, "cancelButton").PerformClick());
             app.Wait(() => !up.Visible);
-            app.Wait(() => Since(mark).Contains("READY"), false);
+            app.Wait(() => device.Since.Contains("READY"), false);
         }
 
         [Fact]
@@ -71,9 +69,10 @@ namespace MelleLor.Tests
         {
             byte[] table = Firmware.Make(path);
             app.ConnectSettled();
-            int mark = Mark, shown = app.Log.Length;
+            device.Mark();
+            int shown = app.Log.Length;
             ChooseFirmware(path);
-            UpgradeEnds(table, mark);
+            UpgradeEnds(table);
 
             // The restarted device's READY reaches the window's reopened port: the password again
             // (asked only in an active window; no window manager here to activate it).
@@ -90,7 +89,7 @@ namespace MelleLor.Tests
         {
             Firmware.Make(path, true);
             app.ConnectSettled();
-            int mark = Mark;
+            device.Mark();
             ChooseFirmware(path);
             Assert.Equal("Файл " + path + " поврежден!", app.AnswerMessageBox(DialogResult.OK));
             Assert.True(app.Ui(() => app.Get<SerialPort>("sp").IsOpen));
@@ -99,7 +98,7 @@ namespace MelleLor.Tests
             File.WriteAllBytes(path, new byte[100]);
             ChooseFirmware(path);
             Assert.Equal("Файл " + path + " поврежден!", app.AnswerMessageBox(DialogResult.OK));
-            Assert.DoesNotContain(Since(mark), l => l.StartsWith("PORT") || l.StartsWith("RX"));
+            Assert.DoesNotContain(device.Since, l => l.StartsWith("PORT") || l.StartsWith("RX"));
         }
 
         [Fact]
@@ -107,7 +106,7 @@ namespace MelleLor.Tests
         {
             Firmware.Make(path);
             app.ConnectSettled();
-            int mark = Mark;
+            device.Mark();
             ChooseFirmware(path);
             Form up = app.Dialog("FirmwareUpgradeForm");
             app.Wait(() => up.Text.StartsWith("Загрузка ("), true, Upload);
@@ -117,7 +116,7 @@ namespace MelleLor.Tests
                 app.Wait(() => up.Text == "Устройство не отвечает!");
                 app.Ui(() => App.Get<Button>(up, "cancelButton").PerformClick());
                 app.Wait(() => !up.Visible);
-                app.Wait(() => Since(mark).Contains("READY"), false, 30000);   // the bootloader gives up
+                app.Wait(() => device.Since.Contains("READY"), false, 30000);   // the bootloader gives up
             }
             finally { device.Send("mute 0"); }
         }
@@ -152,10 +151,10 @@ namespace MelleLor.Tests
         {
             byte[] table = Firmware.Make(path);
             app.Disconnect();
-            int mark = Mark;
+            device.Mark();
             ChooseFirmware(path);
             app.ChoosePort();
-            UpgradeEnds(table, mark);
+            UpgradeEnds(table);
         }
     }
 }

@@ -15,7 +15,6 @@ namespace MelleLor.Tests
     {
         readonly App app;
         readonly Device device;
-        int mark;                                   // the device log's length when the job started
         ListView List { get { return app.Get<ListView>("mainList"); } }
 
         public NumbersOnDeviceTests(AppFixture f)
@@ -51,35 +50,22 @@ namespace MelleLor.Tests
                 app.Set("is_editing", false);
                 app.Get<RichTextBox>("richTextBox1").Clear();
             });
-            Mark();
+            device.Mark();
         }
 
         /// <summary>The program's clear-memory job (Подключение > Очистить память номеров).</summary>
         void Erase()
         {
-            Mark();
+            device.Mark();
             app.Click("очиститьПамятьНомеровToolStripMenuItem_Click");
             app.AnswerMessageBox(DialogResult.Yes);
-            Sent("TX \\r\\n+INFO:");
+            device.Sent("TX \\r\\n+INFO:");
             app.Wait(() => !app.Get<bool>("is_writing"));
-        }
-
-        void Mark() { mark = device.Log.Length - 1; }
-
-        /// <summary>The device log's lines since Mark().</summary>
-        string[] Since { get { return device.Log.Skip(mark).ToArray(); } }
-
-        /// <summary>Waits for a device log line since Mark() that starts with prefix.</summary>
-        string Sent(string prefix)
-        {
-            string hit = null;
-            app.Wait(() => (hit = Since.FirstOrDefault(l => l.StartsWith(prefix))) != null, false);
-            return hit;
         }
 
         string[] Received(string prefix)
         {
-            return Since.Where(l => l.StartsWith("RX " + prefix)).Select(l => l.Substring(3)).ToArray();
+            return device.Since.Where(l => l.StartsWith("RX " + prefix)).Select(l => l.Substring(3)).ToArray();
         }
 
         /// <summary>How many numbers the device holds.</summary>
@@ -115,7 +101,7 @@ namespace MelleLor.Tests
 
             app.Click("uploadButton_Click");
             WaitLog("Прочитано 12 номеров, добавлено - 11");
-            Sent("RX GT+LOCKSIMCOM=0");
+            device.Sent("RX GT+LOCKSIMCOM=0");
 
             Assert.Equal(new[] { "GT+GETPN=0,10", "GT+GETPN=80,10" }, Received("GT+GETPN"));
             Assert.Equal(new[] { pns[3], "89990000000" }.Concat(pns.Where((p, i) => i != 3)), Column(0));
@@ -129,7 +115,7 @@ namespace MelleLor.Tests
             Connect();
             app.Click("uploadButton_Click");
             WaitLog("Память устройства пуста");
-            Sent("RX GT+LOCKSIMCOM=0");
+            device.Sent("RX GT+LOCKSIMCOM=0");
             Assert.Empty(Received("GT+GETPN"));
             Assert.Empty(app.Rows);
         }
@@ -144,7 +130,7 @@ namespace MelleLor.Tests
             Download("cancelButton");               // Cancel writes nothing
             Download("rewriteButton");
             WaitLog("Запись завершена. Записано номеров: 7");
-            Sent("RX GT+LOCKSIMCOM=0");
+            device.Sent("RX GT+LOCKSIMCOM=0");
 
             Assert.Equal(new[] { "GT+ERALL" }, Received("GT+ERALL"));
             Assert.Equal(new[] { "GT+WRPN=0,6,0," + string.Join(",", pns.Take(6)), "GT+WRPN=48,1,0," + pns[6] },
@@ -175,7 +161,7 @@ namespace MelleLor.Tests
             Connect();
             app.Click("addItemButton_Click");
             app.AnswerEdit("+79161234567", "Иван");
-            Sent("TX +SVPN: OK");
+            device.Sent("TX +SVPN: OK");
             app.Wait(() => app.Rows.Length == 1 && app.Rows[0][2] == "Да");
             Assert.Equal(new[] { "+79161234567", "Иван", "Да" }, app.Rows[0]);
             Assert.Equal(new[] { "GT+SVPN=+79161234567" }, Received("GT+SVPN"));
@@ -189,12 +175,12 @@ namespace MelleLor.Tests
             app.Select(1);
             app.Click("changeItemButton_Click");
             app.AnswerEdit("89031110009", "Пётр");
-            Sent("TX +SVPN: OK");
+            device.Sent("TX +SVPN: OK");
             app.Wait(() => app.Rows[1][2] == "Да");
 
             Assert.Equal(new[] { "89031110009", "Пётр", "Да" }, app.Rows[1]);
             Assert.Equal(new[] { "RX GT+DELPN=89031110002", "TX +DELPN: 1\\r\\n", "RX GT+SVPN=89031110009", "TX +SVPN: OK\\r\\n" },
-                Since.Where(l => l.Contains("DELPN") || l.Contains("SVPN")));
+                device.Since.Where(l => l.Contains("DELPN") || l.Contains("SVPN")));
             Assert.Equal(2, Numbers());
         }
 
