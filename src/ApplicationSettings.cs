@@ -5,8 +5,8 @@ namespace MelleLor
 {
     /// <summary>
     /// The auto-sync settings, kept under the same registry key as the recent files list
-    /// (Form1.4.cs): the switch as a DWORD 0/1, the IMEIs and the file paths as two multi-string
-    /// values paired by index. A value never stored reads as off and null.
+    /// (Form1.SaveAndRecentFiles.cs): the switch as a DWORD 0/1, the IMEIs and the file paths as
+    /// two multi-string values paired by index. A value never stored reads as off and null.
     /// </summary>
     public class ApplicationSettings
     {

@@ -1,6 +1,7 @@
 namespace MelleLor {
     partial class Form1 {
-        // The designer's `components` field and Dispose stand in Form1.cs and Form1.6.cs.
+        // The designer's `components` field and Dispose stand in Form1.cs and
+        // Form1.SearchAndFirmware.cs.
 
         #region Код, автоматически созданный конструктором форм Windows
 

@@ -1,4 +1,4 @@
-// STAND-IN for serial events under Mono (see GAPS.md, README): Mono's System.IO.Ports.SerialPort
+// STAND-IN for serial events under Mono (see README): Mono's System.IO.Ports.SerialPort
 // never raises DataReceived, and its ReadExisting blocks (ReadTimeout infinite) when nothing is
 // waiting. This class, found inside namespace MelleLor before `using System.IO.Ports`, raises its
 // own DataReceived from a reading thread while the port is open, and makes ReadExisting return ""

@@ -1,6 +1,6 @@
 #!/usr/bin/env python3
-"""Makes a firmware file in the scheme Form1.6.cs ReadFirmwareFile reads, for the tests and for
-trying the upgrade by hand: a 60928-byte image of random bytes, its table of CRC-8 sums (one per
+"""Makes a firmware file in the scheme ReadFirmwareFile (src/Form1.SearchAndFirmware.cs) reads,
+for the tests and for trying the upgrade by hand: a 60928-byte image of random bytes, its table of CRC-8 sums (one per
 128-byte block, entry 8 left out of the check), RC4 keyed by the 32 bytes at offset 1024.
 
 usage: make_firmware.py OUT [--damage]   (--damage changes one byte of the image part)

@@ -426,8 +426,8 @@ namespace Microsoft.Office.Interop.Excel
         }
     }
 
-    /// <summary>The four outer edges of a range. Form1.4.cs only names this type in AllBorders,
-    /// which nothing calls, so no member hands one out.</summary>
+    /// <summary>The four outer edges of a range. Form1.SaveAndRecentFiles.cs only names this type in
+    /// AllBorders, which nothing calls, so no member hands one out.</summary>
     public class Borders
     {
         readonly Range range;

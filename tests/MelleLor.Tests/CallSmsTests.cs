@@ -6,8 +6,8 @@ using Xunit;
 namespace MelleLor.Tests
 {
     /// <summary>
-    /// Calls and SMS through the device (issue 7): the menus of Form1.6.cs open MakeCallForm and
-    /// SendSMSForm, which talk to the modem behind GT+AT={...} on their own port.
+    /// Calls and SMS through the device: the menus of Form1.SearchAndFirmware.cs open MakeCallForm
+    /// and SendSMSForm, which talk to the modem behind GT+AT={...} on their own port.
     /// </summary>
     [Collection("App")]
     public class CallSmsTests : IDisposable

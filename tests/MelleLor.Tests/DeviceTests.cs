@@ -6,7 +6,7 @@ using Xunit;
 namespace MelleLor.Tests
 {
     /// <summary>
-    /// The device jobs of issue 4 (connect, password, disconnect, info, settings, USSD, relay,
+    /// The device jobs (connect, password, disconnect, info, settings, USSD, relay,
     /// reboot, factory settings, clearing the memory, cancel, unsolicited lines) against the
     /// stand-in, each through the handler its control is wired to.
     /// </summary>

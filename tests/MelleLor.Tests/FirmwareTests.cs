@@ -10,7 +10,7 @@ using Xunit;
 namespace MelleLor.Tests
 {
     /// <summary>
-    /// Firmware upgrade (issue 9): the menu's file dialog, ReadFirmwareFile's check, and
+    /// Firmware upgrade: the menu's file dialog, ReadFirmwareFile's check, and
     /// FirmwareUpgradeForm driving the stand-in's bootloader.
     /// </summary>
     [Collection("App")]
