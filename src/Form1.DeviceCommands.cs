@@ -45,10 +45,9 @@ namespace MelleLor
         /// </summary>
         private int FindPnAtList(string pn)
         {
-            int res = (int)this.Invoke(new MyDelegate<int>(() =>
+            return (int)this.Invoke(new Func<int>(() =>
                         {
                             return findAtList1(pn); }));
-            return res;
         }
 
         private void ClearItems()

@@ -59,8 +59,6 @@ namespace MelleLor
         ADDED = 2
     }
 
-    delegate T MyDelegate<T>();
-
     /// <summary>
     /// The list's numbers joined by tabs, to match against what is read from the device.
     /// </summary>
