@@ -410,9 +410,9 @@ namespace MelleLor
             {
                 if (timer_act_div == 0)
                 {
-                    // expected_response tells the response handling which reply to wait for: 1 is
-                    // the password, 2 the mode and 4 the info reply.
-                    expected_response = 1;
+                    // expected_response tells the response handling which reply to wait for: the
+                    // password, the mode and the info reply.
+                    expected_response = ExpectedResponses.PCResponse;
                     SendGTCmd("GT+GETPWD");
                     RefreshActionLabel("Проверка пароля");
                     progressBar.Value = 50;
@@ -420,7 +420,7 @@ namespace MelleLor
                 }
                 else if(timer_act_div == 1)
                 {
-                    expected_response = 2;
+                    expected_response = ExpectedResponses.MCResponse;
                     SendGTCmd("GT+GETMD");
                     RefreshActionLabel("Проверка режима");
                     progressBar.Value = 75;
@@ -428,7 +428,7 @@ namespace MelleLor
                 }
                 else if (timer_act_div == 2)
                 {
-                    expected_response = 4;
+                    expected_response = ExpectedResponses.LTCResponse;
                     SendGTCmd("GT+INFO");
                     RefreshActionLabel("Проверка времени нагрузки");
                     progressBar.Value = 90;
@@ -517,13 +517,13 @@ namespace MelleLor
             {
                 
                 // Rewrite mode erases the device with ERALL and then stops the timer.
-                // expected_response 5 hands further progress to the reply to the erase.
+                // expected_response PDResponse hands further progress to the reply to the erase.
                 if (rewrite_flag)
                 {
                     if (timer_act_div == 0)
                     {
                         SendGTCmd("GT+ERALL");
-                        expected_response = 5;
+                        expected_response = ExpectedResponses.PDResponse;
                         StopActionTimer();
                     }
                 }
@@ -552,7 +552,7 @@ namespace MelleLor
                             writing_address = 0;
                             pn_is_wrote = 0;
                             SaveNextPNs();
-                            expected_response = 0;
+                            expected_response = ExpectedResponses.NoResponse;
                         }
                         else
                         {
@@ -566,7 +566,7 @@ namespace MelleLor
                                 writing_address = 0;
                                 pn_is_wrote = 0;
                                 SaveNextPNs();
-                                expected_response = 0;
+                                expected_response = ExpectedResponses.NoResponse;
                             }
                             else
                             {
@@ -808,8 +808,8 @@ namespace MelleLor
 
             IsReading = true;
 
-            // expected_response 3 marks that replies belong to the number read.
-            expected_response = 3;
+            // expected_response PFCResponse marks that replies belong to the number read.
+            expected_response = ExpectedResponses.PFCResponse;
 
             CreateTrimmedPNsList();
             StartActionTimer(TimerActions.TimerGetPNsStart, 100);

@@ -96,10 +96,10 @@ namespace MelleLor
                                 pn_count = Convert.ToInt32(result_string);
                                 // While a read is pending, the reported count becomes the progress
                                 // bar maximum for the number download.
-                                if (expected_response == (int)ExpectedResponses.PFCResponse)
+                                if (expected_response == ExpectedResponses.PFCResponse)
                                 {
                                     SetProgressBar(0, pn_count);
-                                    expected_response = (int)ExpectedResponses.NoResponse;
+                                    expected_response = ExpectedResponses.NoResponse;
                                 }
                             }
 
@@ -132,10 +132,10 @@ namespace MelleLor
                                 load_time = Convert.ToInt32(result_string);
                                 RefreshLoadTimeInfo(load_time);
                                 RefreshInfoGroupStatus("Информация", true);
-                                if (expected_response == (int)ExpectedResponses.LTCResponse)
+                                if (expected_response == ExpectedResponses.LTCResponse)
                                 {
                                     LogUpdate(-1, -1, "Время настроено успешно", false);
-                                    expected_response = (int)ExpectedResponses.NoResponse;
+                                    expected_response = ExpectedResponses.NoResponse;
                                     SetProgressBar(0, 100);
                                     IsWriting = false;
                                     IsReading = false;
@@ -156,10 +156,10 @@ namespace MelleLor
                             else if (received[index] == '1') RefreshModeInfo("доступ", 1);
                             else if (received[index] == '2') RefreshModeInfo("открытые двери", 2);
                             else RefreshModeInfo("<неизвестный>", 3);
-                            if (expected_response == (int)ExpectedResponses.MCResponse)
+                            if (expected_response == ExpectedResponses.MCResponse)
                             {
                                 LogUpdate(-1, -1, "Режим настроен успешно", false);
-                                expected_response = (int)ExpectedResponses.NoResponse;
+                                expected_response = ExpectedResponses.NoResponse;
                             }
                         }
                     }
@@ -176,10 +176,10 @@ namespace MelleLor
                             result_string += Convert.ToString(received[index]);
                         }
                         RefreshPassword(result_string);
-                        if (expected_response == (int)ExpectedResponses.PCResponse)
+                        if (expected_response == ExpectedResponses.PCResponse)
                         {
                             LogUpdate(-1, -1, "Пароль сохранен успешно", false);
-                            expected_response = (int)ExpectedResponses.NoResponse;
+                            expected_response = ExpectedResponses.NoResponse;
                         }
                         // On first start, the password reply is what triggers the list sync. The
                         // pending timer action is replaced with a sync start after 300 timer
@@ -355,13 +355,13 @@ namespace MelleLor
                         sp.ReadExisting();
                         // When the erase was the first step of a full write, writing restarts from
                         // address 0 with nothing written yet.
-                        if (expected_response == (int)ExpectedResponses.PDResponse)
+                        if (expected_response == ExpectedResponses.PDResponse)
                         {
                             SetProgressBar(0, GetItemsCount());
                             writing_address = 0;
                             pn_is_wrote = 0;
                             WriteNextPNs();
-                            expected_response = (int)ExpectedResponses.NoResponse;
+                            expected_response = ExpectedResponses.NoResponse;
                         }
                         else
                         {

@@ -61,7 +61,7 @@ namespace MelleLor
         string[] trimmed_pns;
         bool item_added = false;
         bool check_all = false;
-        int expected_response = 0;
+        ExpectedResponses expected_response = ExpectedResponses.NoResponse;
         TimerActions timer_action;
         int timer_act_div = 0;
         long reading_address = 0;

@@ -4,8 +4,7 @@ using System.Runtime.InteropServices;
 namespace MelleLor
 {
     /// <summary>
-    /// What the reply being waited for belongs to. Form1.DeviceCommands.cs sets expected_response
-    /// by these numbers directly, so the values must stay.
+    /// What the reply being waited for belongs to.
     /// </summary>
     enum ExpectedResponses
     {
