@@ -172,7 +172,7 @@ namespace MelleLor
             }
             // Backspace (8) is let through; otherwise only letters and digits, at most four, as in
             // the main window's password box.
-            if (e.KeyChar != Convert.ToChar(8))
+            if (e.KeyChar != Convert.ToChar(Keys.Back))
             {
                 if (!Char.IsLetterOrDigit(e.KeyChar))
                 {

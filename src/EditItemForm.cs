@@ -97,7 +97,7 @@ namespace MelleLor
             }
 
             //При неправильном вводе---------------------------------------------
-            if ((!(char.IsDigit(e.KeyChar))) && (e.KeyChar != '+') && (e.KeyChar != System.Convert.ToChar(System.Convert.ToInt16(System.Windows.Forms.Keys.Back))))
+            if ((!(char.IsDigit(e.KeyChar))) && (e.KeyChar != '+') && (e.KeyChar != System.Convert.ToChar(System.Windows.Forms.Keys.Back)))
             {
                 toolTip1.ToolTipTitle = "Неправильный символ";
                 toolTip1.Show("Только цифры [0 - 9] и знак \"+\"!", pnEdit);

@@ -651,7 +651,7 @@ namespace MelleLor
             // Only digits, '*', '#' and backspace are allowed, up to 16 characters, unless text is
             // selected. Return sends the request instead of being typed.
             if(!Char.IsDigit(e.KeyChar) || ussdTB.Text.Length >= 16)
-                if (((e.KeyChar != '*' && e.KeyChar != '#') || ussdTB.Text.Length >= 16) && e.KeyChar != (char)8 && ussdTB.SelectedText.Length == 0)
+                if (((e.KeyChar != '*' && e.KeyChar != '#') || ussdTB.Text.Length >= 16) && e.KeyChar != (char)Keys.Back && ussdTB.SelectedText.Length == 0)
                 {
                     if (e.KeyChar == Convert.ToChar(Keys.Return))
                     {
@@ -778,7 +778,7 @@ namespace MelleLor
 
             for (int i = 0; i < GetItemsCount(); i++)
             {
-                pnArray.pns += mainList.Items[i].SubItems[0].Text + "\t";
+                pnArray.pns += mainList.Items[i].SubItems[(int)Columns.PHONE_NUMBER].Text + "\t";
             }
         }
 
@@ -871,7 +871,7 @@ namespace MelleLor
 
         private void passwordTB_KeyPress_1(object sender, KeyPressEventArgs e)
         {
-            if (e.KeyChar != Convert.ToChar(8))
+            if (e.KeyChar != Convert.ToChar(Keys.Back))
             {
                 if (!Char.IsLetterOrDigit(e.KeyChar))
                     e.KeyChar = (char)0;

@@ -1043,11 +1043,11 @@ namespace MelleLor
             {
                 if (added)
                 {
-                    mainList.Items[index].SubItems[2].Text = "Да";
+                    mainList.Items[index].SubItems[(int)Columns.ADDED].Text = "Да";
                 }
                 else
                 {
-                    mainList.Items[index].SubItems[2].Text = "Нет";
+                    mainList.Items[index].SubItems[(int)Columns.ADDED].Text = "Нет";
                 }
             };
             Invoke(del_);
@@ -1122,19 +1122,19 @@ namespace MelleLor
         {
             if (mainList.SelectedItems.Count > 0)
             {
-                EditItemForm item = new EditItemForm(mainList.SelectedItems[0].SubItems[0].Text, mainList.SelectedItems[0].SubItems[1].Text, "Редактировать запись");
+                EditItemForm item = new EditItemForm(mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text, mainList.SelectedItems[0].SubItems[1].Text, "Редактировать запись");
 
                 DialogResult dr = item.ShowDialog();
                 if (dr == DialogResult.OK)
                 {
                     PushUndoRedo(mainList.Items, mainList.SelectedIndices[0]);
-                    if (item.pnEdit.Text != mainList.SelectedItems[0].SubItems[0].Text)
+                    if (item.pnEdit.Text != mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text)
                     {
                         if (ComAvailable && IsAuthentificated)
                         {
 
                             index_to_pn_exch = mainList.SelectedIndices[0];
-                            pn_source = mainList.SelectedItems[0].SubItems[0].Text;
+                            pn_source = mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text;
                             pn_destination = item.pnEdit.Text;
                             ExchPnBackStart();
                         }
@@ -1152,7 +1152,7 @@ namespace MelleLor
                     }
                     else if (item.nameEdit.Text != mainList.SelectedItems[0].SubItems[1].Text)
                     {
-                        ListViewItem new_item = CreateItem(item.pnEdit.Text, item.nameEdit.Text, mainList.SelectedItems[0].SubItems[2].Text);
+                        ListViewItem new_item = CreateItem(item.pnEdit.Text, item.nameEdit.Text, mainList.SelectedItems[0].SubItems[(int)Columns.ADDED].Text);
                         int index_to_change = mainList.SelectedItems[0].Index;
                         RemoveItem(index_to_change);
                         InsertItem(index_to_change, new_item);

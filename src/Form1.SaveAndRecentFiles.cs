@@ -683,7 +683,7 @@ namespace MelleLor
         {
             if ((!char.IsLetterOrDigit(e.KeyChar)) || passwordTB.Text.Length >= 4)
             {
-                if (e.KeyChar != (char)8 && passwordTB.SelectedText.Length == 0)
+                if (e.KeyChar != (char)Keys.Back && passwordTB.SelectedText.Length == 0)
                 {
                     e.KeyChar = (char)0;
                 }

@@ -970,7 +970,7 @@ namespace MelleLor
                 sp.Close();
                 Thread.Sleep(100);
                 // Needs a selected row; SelectedItems[0] throws when nothing is selected.
-                MakeCallForm form = new MakeCallForm(sp, mainList.SelectedItems[0].SubItems[0].Text);
+                MakeCallForm form = new MakeCallForm(sp, mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text);
                 form.ShowDialog();
                 Thread.Sleep(50);
                 sp.Open();
@@ -996,7 +996,7 @@ namespace MelleLor
             {
                 sp.Close();
                 Thread.Sleep(100);
-                SendSMSForm form = new SendSMSForm(sp, mainList.SelectedItems[0].SubItems[0].Text);
+                SendSMSForm form = new SendSMSForm(sp, mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text);
                 form.ShowDialog();
                 Thread.Sleep(50);
                 sp.Open();

@@ -156,7 +156,7 @@ namespace MelleLor
             }
 
             // Backspace (8) is let through so the number can still be edited.
-            if (!char.IsDigit(e.KeyChar) && e.KeyChar != '+' && e.KeyChar != Convert.ToChar(8))
+            if (!char.IsDigit(e.KeyChar) && e.KeyChar != '+' && e.KeyChar != Convert.ToChar(Keys.Back))
             {
                 toolTip1.ToolTipTitle = "Неправильный символ";
                 toolTip1.Show("Только цифры [0 - 9] и знак \"+\"!", pnEdit);
