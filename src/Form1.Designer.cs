@@ -117,7 +117,7 @@ namespace MelleLor {
             this.fwLabel = new System.Windows.Forms.Label();
             this.operatorLabel = new System.Windows.Forms.Label();
             this.pnCountLabel = new System.Windows.Forms.Label();
-            this.nelQualityLabel = new System.Windows.Forms.Label();
+            this.netQualityLabel = new System.Windows.Forms.Label();
             this.deviceModeLabel = new System.Windows.Forms.Label();
             this.loadTimeLabel = new System.Windows.Forms.Label();
             this.deviceSettingsGroup = new System.Windows.Forms.GroupBox();
@@ -135,10 +135,10 @@ namespace MelleLor {
             this.sendUSSDbutton = new System.Windows.Forms.Button();
             this.progressBar = new MetroFramework.Controls.MetroProgressBar();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
-            this.timer1 = new System.Windows.Forms.Timer(this.components);
-            this.timer2 = new System.Windows.Forms.Timer(this.components);
+            this.actionTimer = new System.Windows.Forms.Timer(this.components);
+            this.refreshMenuTimer = new System.Windows.Forms.Timer(this.components);
             this.authTimer = new System.Windows.Forms.Timer(this.components);
-            this.timer3 = new System.Windows.Forms.Timer(this.components);
+            this.reconnectTimer = new System.Windows.Forms.Timer(this.components);
             this.reAuthTimer = new System.Windows.Forms.Timer(this.components);
             this.threadTimer = new System.Windows.Forms.Timer(this.components);
             this.refreshInfoTimer = new System.Windows.Forms.Timer(this.components);
@@ -918,7 +918,7 @@ namespace MelleLor {
             this.mainList.DrawItem += new System.Windows.Forms.DrawListViewItemEventHandler(this.mainList_DrawItem);
             this.mainList.DrawSubItem += new System.Windows.Forms.DrawListViewSubItemEventHandler(this.mainList_DrawSubItem);
             this.mainList.ItemChecked += new System.Windows.Forms.ItemCheckedEventHandler(this.mainList_ItemChecked);
-            this.mainList.SelectedIndexChanged += new System.EventHandler(this.mainList_SelectedIndexChanged_1);
+            this.mainList.SelectedIndexChanged += new System.EventHandler(this.mainList_SelectedIndexChanged);
             this.mainList.DragDrop += new System.Windows.Forms.DragEventHandler(this.mainList_DragDrop);
             this.mainList.DragEnter += new System.Windows.Forms.DragEventHandler(this.mainList_DragEnter);
             this.mainList.KeyPress += new System.Windows.Forms.KeyPressEventHandler(this.mainList_KeyPress);
@@ -1100,7 +1100,7 @@ namespace MelleLor {
             // 
             this.infoDeviceGroup.Controls.Add(this.loadTimeLabel);
             this.infoDeviceGroup.Controls.Add(this.deviceModeLabel);
-            this.infoDeviceGroup.Controls.Add(this.nelQualityLabel);
+            this.infoDeviceGroup.Controls.Add(this.netQualityLabel);
             this.infoDeviceGroup.Controls.Add(this.pnCountLabel);
             this.infoDeviceGroup.Controls.Add(this.operatorLabel);
             this.infoDeviceGroup.Controls.Add(this.fwLabel);
@@ -1154,15 +1154,15 @@ namespace MelleLor {
             this.pnCountLabel.Text = "Количество номеров: ";
             this.pnCountLabel.MouseHover += new System.EventHandler(this.infoDeviceGroup_MouseHover);
             // 
-            // nelQualityLabel
+            // netQualityLabel
             // 
-            this.nelQualityLabel.AutoSize = true;
-            this.nelQualityLabel.Location = new System.Drawing.Point(8, 104);
-            this.nelQualityLabel.Name = "nelQualityLabel";
-            this.nelQualityLabel.Size = new System.Drawing.Size(35, 13);
-            this.nelQualityLabel.TabIndex = 4;
-            this.nelQualityLabel.Text = "Сеть: ";
-            this.nelQualityLabel.MouseHover += new System.EventHandler(this.infoDeviceGroup_MouseHover);
+            this.netQualityLabel.AutoSize = true;
+            this.netQualityLabel.Location = new System.Drawing.Point(8, 104);
+            this.netQualityLabel.Name = "netQualityLabel";
+            this.netQualityLabel.Size = new System.Drawing.Size(35, 13);
+            this.netQualityLabel.TabIndex = 4;
+            this.netQualityLabel.Text = "Сеть: ";
+            this.netQualityLabel.MouseHover += new System.EventHandler(this.infoDeviceGroup_MouseHover);
             // 
             // deviceModeLabel
             // 
@@ -1258,7 +1258,7 @@ namespace MelleLor {
             this.toolTip1.SetToolTip(this.showPassButton, "Пароль виден, пока кнопка нажата");
             this.showPassButton.UseVisualStyleBackColor = true;
             this.showPassButton.Click += new System.EventHandler(this.showPassButton_Click);
-            this.showPassButton.MouseDown += new System.Windows.Forms.MouseEventHandler(this.button1_MouseDown);
+            this.showPassButton.MouseDown += new System.Windows.Forms.MouseEventHandler(this.showPassButton_MouseDown);
             this.showPassButton.MouseUp += new System.Windows.Forms.MouseEventHandler(this.showPassButton_MouseUp);
             // 
             // label1
@@ -1345,24 +1345,24 @@ namespace MelleLor {
             this.progressBar.Size = new System.Drawing.Size(1000, 10);
             this.progressBar.TabIndex = 3;
             // 
-            // timer1
+            // actionTimer
             // 
-            this.timer1.Tick += new System.EventHandler(this.timer1_Tick);
+            this.actionTimer.Tick += new System.EventHandler(this.actionTimer_Tick);
             // 
-            // timer2
+            // refreshMenuTimer
             // 
-            this.timer2.Enabled = true;
-            this.timer2.Interval = 500;
-            this.timer2.Tick += new System.EventHandler(this.timer2_Tick);
+            this.refreshMenuTimer.Enabled = true;
+            this.refreshMenuTimer.Interval = 500;
+            this.refreshMenuTimer.Tick += new System.EventHandler(this.refreshMenuTimer_Tick);
             // 
             // authTimer
             // 
             this.authTimer.Tick += new System.EventHandler(this.authTimer_Tick);
             // 
-            // timer3
+            // reconnectTimer
             // 
-            this.timer3.Interval = 500;
-            this.timer3.Tick += new System.EventHandler(this.timer3_Tick);
+            this.reconnectTimer.Interval = 500;
+            this.reconnectTimer.Tick += new System.EventHandler(this.reconnectTimer_Tick);
             // 
             // reAuthTimer
             // 

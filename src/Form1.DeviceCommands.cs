@@ -40,14 +40,14 @@ namespace MelleLor
         } 
 
         /// <summary>
-        /// findAtList1 runs on the UI thread through Invoke and is awaited, so this method must not
-        /// be called from a thread that blocks the UI thread.
+        /// FindPnAtTrimmedList runs on the UI thread through Invoke and is awaited, so this method
+        /// must not be called from a thread that blocks the UI thread.
         /// </summary>
         private int FindPnAtList(string pn)
         {
             return (int)this.Invoke(new Func<int>(() =>
                         {
-                            return findAtList1(pn); }));
+                            return FindPnAtTrimmedList(pn); }));
         }
 
         private void ClearItems()
@@ -190,8 +190,6 @@ namespace MelleLor
             // item while all items are being selected.
             check_all = true;
 
-            int previousCheckedItemsCount = mainList.SelectedItems.Count;
-
             for (int i = 0; i < GetItemsCount(); i++)
             {                
                 mainList.Items[i].Selected = true;
@@ -210,7 +208,6 @@ namespace MelleLor
         {
            // The cut text uses the same number-tab-name-per-line layout that paste reads.
            string clp = "";
-           int undoRedoIndex = -1;
 
            for (int i = 0; i < mainList.SelectedItems.Count; i++)
            {
@@ -223,7 +220,7 @@ namespace MelleLor
                {
                    Clipboard.SetText(clp);
                    RefreshActionLabel("Скопировано");
-                   PushUndoRedo(mainList.Items, undoRedoIndex);
+                   PushUndoRedo(mainList.Items, -1);
 
                }
                catch
@@ -259,7 +256,7 @@ namespace MelleLor
         {
             modeSelector.SelectedIndex = 0;
             passwordTB.Text = "1111";
-            RefreshTimeTB(ConvertSecondsStringToDateTime(6, true));
+            RefreshTimeTB(ConvertSecondsToTimeString(6, true));
         }
 
         private void SaveLoadTimeFromString(string lt)
@@ -277,7 +274,7 @@ namespace MelleLor
                 // 16777215 is the largest value a 24-bit unsigned field can hold, so the total
                 // must fit in 24 bits; zero is refused separately below.
                 if (newtime > 16777215)
-                    MessageBox.Show("Время нагрузки превышает максимально допустимое (" + ConvertSecondsStringToDateTime(16777215, true) + ")!");
+                    MessageBox.Show("Время нагрузки превышает максимально допустимое (" + ConvertSecondsToTimeString(16777215, true) + ")!");
                 else if( newtime == 0)
                     MessageBox.Show("Нулевое время недопустимо!");
                 else
@@ -373,9 +370,9 @@ namespace MelleLor
             MethodInvoker work_thread = new MethodInvoker(() =>
             {
                 timer_action = act;
-                timer_act_div = 0;
-                timer1.Interval = interval;
-                timer1.Enabled = true;
+                timer_action_step = 0;
+                actionTimer.Interval = interval;
+                actionTimer.Enabled = true;
             });
             this.Invoke(work_thread);
         }
@@ -391,24 +388,24 @@ namespace MelleLor
                 if(timer_action == TimerActions.TimerGetUssd)
                     SetProgressBar(0, 100);
                 timer_action = TimerActions.TimerNone;
-                timer_act_div = 0;
-                timer1.Interval = 100;
-                timer1.Enabled = false;
+                timer_action_step = 0;
+                actionTimer.Interval = 100;
+                actionTimer.Enabled = false;
             });
             this.Invoke(work_thread);
         }
 
         /// <summary>
         /// Runs multi-step device exchanges on a timer, one step per tick. timer_action picks the
-        /// sequence and timer_act_div counts the step within it, so the interval between ticks
+        /// sequence and timer_action_step counts the step within it, so the interval between ticks
         /// spaces out the commands sent to the device.
         /// </summary>
-        private void timer1_Tick(object sender, EventArgs e)
+        private void actionTimer_Tick(object sender, EventArgs e)
         {
 
             if (timer_action == TimerActions.TimerGetSettings)
             {
-                if (timer_act_div == 0)
+                if (timer_action_step == 0)
                 {
                     // expected_response tells the response handling which reply to wait for: the
                     // password, the mode and the info reply.
@@ -416,23 +413,23 @@ namespace MelleLor
                     SendGTCmd("GT+GETPWD");
                     RefreshActionLabel("Проверка пароля");
                     progressBar.Value = 50;
-                    timer_act_div++;
+                    timer_action_step++;
                 }
-                else if(timer_act_div == 1)
+                else if(timer_action_step == 1)
                 {
                     expected_response = ExpectedResponses.MCResponse;
                     SendGTCmd("GT+GETMD");
                     RefreshActionLabel("Проверка режима");
                     progressBar.Value = 75;
-                    timer_act_div++;
+                    timer_action_step++;
                 }
-                else if (timer_act_div == 2)
+                else if (timer_action_step == 2)
                 {
                     expected_response = ExpectedResponses.LTCResponse;
                     SendGTCmd("GT+INFO");
                     RefreshActionLabel("Проверка времени нагрузки");
                     progressBar.Value = 90;
-                    timer_act_div++;
+                    timer_action_step++;
                 }
                 else
                 {
@@ -459,18 +456,18 @@ namespace MelleLor
             }
             else if ( timer_action == TimerActions.TimerGetPNsStart)
             {
-                if (timer_act_div == 0)
+                if (timer_action_step == 0)
                 {
                     SendGTCmd("GT+INFO\r\nGT+GETMD\r\nGT+GETPWD");
-                    timer_act_div++;
+                    timer_action_step++;
                 }
 
-                else if (timer_act_div == 1)
+                else if (timer_action_step == 1)
                 {
                     // The lock is taken before numbers are read, and the empty-memory branch below
                     // releases it with LOCKSIMCOM=0.
                     SendGTCmd("GT+LOCKSIMCOM=1");
-                    timer_act_div++;
+                    timer_action_step++;
                 }
                 else
                 {
@@ -520,7 +517,7 @@ namespace MelleLor
                 // expected_response PDResponse hands further progress to the reply to the erase.
                 if (rewrite_flag)
                 {
-                    if (timer_act_div == 0)
+                    if (timer_action_step == 0)
                     {
                         SendGTCmd("GT+ERALL");
                         expected_response = ExpectedResponses.PDResponse;
@@ -529,15 +526,15 @@ namespace MelleLor
                 }
                 else
                 {
-                    if (timer_act_div == 0)
+                    if (timer_action_step == 0)
                     {
                         SendGTCmd("GT+INFO\r\nGT+GETMD\r\nGT+GETPWD");
-                        timer_act_div++;
+                        timer_action_step++;
                     }
-                    else if (timer_act_div == 1)
+                    else if (timer_action_step == 1)
                     {
                         SendGTCmd("GT+LOCKSIMCOM=1");
-                        timer_act_div++;
+                        timer_action_step++;
                     }
                     else
                     {
@@ -619,7 +616,7 @@ namespace MelleLor
             {
                 StopActionTimer();
 
-                StartSyncronizationStart(true);
+                StartSynchronization(true);
             }
         }
 
@@ -822,7 +819,7 @@ namespace MelleLor
             if (ComAvailable)
             {
                 if (IsWriting || IsReading)
-                    ProccessEnd("Операция отменена", "Отмена");
+                    ProcessEnd("Операция отменена", "Отмена");
                 SendGTCmd("GT+LOCKSIMCOM=0");
             }
 
@@ -891,7 +888,7 @@ namespace MelleLor
                 selectedItemStatus.Text = "0/" + mainList.SelectedItems.Count.ToString();
         }
 
-        private void mainList_SelectedIndexChanged_1(object sender, EventArgs e)
+        private void mainList_SelectedIndexChanged(object sender, EventArgs e)
         {
             if (!is_removing)
             {
@@ -978,9 +975,9 @@ namespace MelleLor
                     if (res == System.Windows.Forms.DialogResult.OK)
                     {
                         ComAvailable = cf.com_ok;
-                        timer3.Interval = 500;
-                        timer3.Enabled = true;
-                        timer3.Start();
+                        reconnectTimer.Interval = 500;
+                        reconnectTimer.Enabled = true;
+                        reconnectTimer.Start();
                     }
                     else if (res == System.Windows.Forms.DialogResult.Yes)
                     {
@@ -1109,7 +1106,7 @@ namespace MelleLor
         {
             if (MessageBox.Show("Вы уверены, что хотите вернуть заводские настройки?\r\n" +
                                 "Режим работы: " + modeSelector.Items[0] + "\r\n" +
-                                "Время нагрузки: " + ConvertSecondsStringToDateTime(6, true) + "\r\n" +
+                                "Время нагрузки: " + ConvertSecondsToTimeString(6, true) + "\r\n" +
                                 "Стандартный пароль\r\n" +
                                 "Телефонные номера так же будут удалены!", "Предупреждение",
                                 MessageBoxButtons.YesNo) == System.Windows.Forms.DialogResult.Yes)

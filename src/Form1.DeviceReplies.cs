@@ -233,7 +233,7 @@ namespace MelleLor
                             // Every CR-separated line that has a ':' but is not the "+GETPN"
                             // header is treated as one stored number.
                             string[] pns = received.Split(new char[] { '\r' });
-                            for (int i = 0; i < pns.Length - 0; i++)
+                            for (int i = 0; i < pns.Length; i++)
                             {
                                 if ((!pns[i].Contains("+GETPN")) && pns[i].Contains(":"))
                                 {
@@ -305,7 +305,7 @@ namespace MelleLor
                                 IsReading = false;
                                 IsWriting = false;
                                 Invoke(new MethodInvoker(mainList.EndUpdate));
-                                SearchAround();
+                                ResetSearch();
                                 Search(searchBox.Text, true);
                                 SetProgressBar(0, 100);
                                 // The undo snapshot is taken after the read numbers are in the
@@ -331,7 +331,7 @@ namespace MelleLor
                                 IsWriting = false;
                                 Invoke(new MethodInvoker(mainList.EndUpdate));
                                 SetProgressBar(0, 100);
-                                SearchAround();
+                                ResetSearch();
                                 Search(searchBox.Text, true);
                                 SendGTCmd("GT+LOCKSIMCOM=0");
                             }
@@ -441,7 +441,7 @@ namespace MelleLor
                             {
                                 for (int i = pn_is_wrote_prev; i < pn_is_wrote; i++) ChangeItemAdded(i, true);
                                 BackRefreshAddedStart();
-                                ProccessEnd("Запись завершена. Записано номеров: " + pn_is_wrote.ToString(), "Запись завершена");
+                                ProcessEnd("Запись завершена. Записано номеров: " + pn_is_wrote.ToString(), "Запись завершена");
                                 SelectMainList();
                                 SendGTCmd("GT+INFO\r\nGT+GETMD\r\nGT+GETPWD\r\nGT+LOCKSIMCOM=0");
                             }
@@ -455,7 +455,7 @@ namespace MelleLor
                         if (received.Contains("+SVPN: OVF"))
                         {
                             received = "";
-                            ProccessEnd("Память заполнена!", "Запись завершена");
+                            ProcessEnd("Память заполнена!", "Запись завершена");
                         }
                         else
                         {
@@ -490,16 +490,16 @@ namespace MelleLor
                     if (received.Contains("+DELPN: "))
                     {
                         sp.ReadExisting();
-                        // The order matters. A single-delete action is settled first, then one
-                        // pending can_write_pn acknowledgement is consumed, and only after that
-                        // does the sequential bulk delete continue.
+                        // The order matters. A single-delete action is settled first, then the
+                        // reply a number swap is awaiting (awaiting_delete_reply) is consumed, and
+                        // only after that does the sequential bulk delete continue.
                         if (delete_this_action)
                         {
                             Thread.Sleep(10);
                             SendGTCmd("GT+INFO\r\nGT+GETMD\r\nGT+GETPWD");
                             delete_this_action = false;
                         }
-                        else if (can_write_pn) can_write_pn = false;
+                        else if (awaiting_delete_reply) awaiting_delete_reply = false;
                         else if (IsWriting)
                         {
                             // A "+DELPN: 0" reply is not counted as a deletion, so the logged
@@ -509,7 +509,7 @@ namespace MelleLor
                             // Deletion stops once the index reaches pns_to_delete.
                             if (delete_from_list >= pns_to_delete)
                             {
-                                ProccessEnd("Удалено " + pn_deleted_count.ToString() + " из " + delete_from_list.ToString() + " номеров", "Удаление завершено");
+                                ProcessEnd("Удалено " + pn_deleted_count.ToString() + " из " + delete_from_list.ToString() + " номеров", "Удаление завершено");
                                 if (delete_checked_after)
                                 {
                                     RemoveCheckedItems();
@@ -648,12 +648,12 @@ namespace MelleLor
             };
             Invoke(Chg_Delegate);
         }
-        void ChangeItemAddedByIndexes(int arr, bool str)
+        void ChangeItemAddedByIndexes(int index, bool added)
         {
             MethodInvoker Chg_Delegate = ()
                 =>
             {
-                ChangeItemAdded(arr, str);
+                ChangeItemAdded(index, added);
             };
             Invoke(Chg_Delegate);
         }
@@ -683,7 +683,7 @@ namespace MelleLor
             Invoke(Chg_Delegate);
         }
 
-        void ProccessEnd(string log, string act)
+        void ProcessEnd(string log, string act)
         {
             MethodInvoker Chg_Delegate = ()
                 =>

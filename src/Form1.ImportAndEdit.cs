@@ -617,11 +617,11 @@ namespace MelleLor
                         string name;
 
                         ListViewItem[] items;
-                        int ccc = 0;
+                        int item_added_counter = 0;
 
                         // For a one-row sheet the single row is read directly, and the loop below
                         // does not run because it starts at row 2. The item created here is put
-                        // into items and counted in ccc when its number is valid.
+                        // into items and counted in item_added_counter when its number is valid.
                         if (lastUsedRow == 1)
                         {
                             items = new ListViewItem[1];
@@ -632,9 +632,8 @@ namespace MelleLor
                             }
                             else
                             {
-                                string s = Convert.ToString((last.Cells[1, 1] as Excel.Range).Value2);
-                                pn = s;
-                                ccc++;
+                                pn = Convert.ToString((last.Cells[1, 1] as Excel.Range).Value2);
+                                item_added_counter++;
                             }
                             name = Convert.ToString((last.Cells[1, 2] as Excel.Range).Value2);
 
@@ -655,8 +654,8 @@ namespace MelleLor
                             pn = Convert.ToString(arrayValues[i, 1]);
 
                             // Invalid rows are logged with their sheet row number (i) and left
-                            // out. ccc counts only valid rows, so items is shrunk to ccc before it
-                            // is added.
+                            // out. item_added_counter counts only valid rows, so items is shrunk to
+                            // item_added_counter before it is added.
                             if (IsCorrectPN(pn) == false)
                             {
                                 LogUpdate(i, 1, "Строка не содержит телефонного номера или формат номера не правильный", true, true);
@@ -671,14 +670,14 @@ namespace MelleLor
                                 {
                                     name = "Новый номер";
                                 }
-                                items[ccc] = CreateItem(pn, name, "Нет");
-                                ccc++;
+                                items[item_added_counter] = CreateItem(pn, name, "Нет");
+                                item_added_counter++;
                             }
                             IncrementProgressBar();
                         }
                         if (items.Length > 0)
                         {
-                            Array.Resize(ref items, ccc);
+                            Array.Resize(ref items, item_added_counter);
                             AddItemsRange(items);
                             // A freshly imported list starts a new undo history whose only entry
                             // is the loaded list.
@@ -765,7 +764,7 @@ namespace MelleLor
                 DestroyExcelApplication();
                 SetProgressBar(0, 100);
 
-                SearchAround();
+                ResetSearch();
                 Search(searchBox.Text, true);
                 // EndUpdate is reached only on the OK path. The Excel branch called BeginUpdate,
                 // and its early returns skip this call.
@@ -1087,8 +1086,8 @@ namespace MelleLor
         }
 
         /// <summary>
-        /// Replaces a number on the device: it deletes pn_source, waits until can_write_pn becomes
-        /// false, then saves pn_destination. The wait spins at full CPU and never ends if nothing
+        /// Replaces a number on the device: it deletes pn_source, waits until awaiting_delete_reply
+        /// becomes false, then saves pn_destination. The wait spins at full CPU and never ends if nothing
         /// clears the flag.
         /// </summary>
         void ExchangePNBackground()
@@ -1096,11 +1095,11 @@ namespace MelleLor
             try
             {
                 ExchResult = ExchPNResult.Unknown;
-                can_write_pn = true;
+                awaiting_delete_reply = true;
                 SendGTCmd("GT+DELPN=" + pn_source);
                 do
                 {
-                } while (can_write_pn);
+                } while (awaiting_delete_reply);
                 Thread.Sleep(100);
                 SendGTCmd("GT+SVPN=" + pn_destination);
                 ExchResult = ExchPNResult.OK;
@@ -1162,7 +1161,7 @@ namespace MelleLor
                         mainList.SelectedItems[0].SubItems[2].BackColor = gray_color;
                         PushUndoRedo(mainList.Items, index_to_change);
                     }
-                    SearchAround();
+                    ResetSearch();
                     Search(searchBox.Text, false);
                     if (searchBox.Text.Length != 0)
                     {
@@ -1175,7 +1174,7 @@ namespace MelleLor
             }
         }
 
-        void SearchAround()
+        void ResetSearch()
         {
             text_to_search = "";
             first_search = true;

@@ -437,7 +437,7 @@ namespace MelleLor
                 string cell_range = Convert.ToString(Convert.ToChar(j + Convert.ToInt16('A'))) + "1";
                 try
                 {
-                    currentRange = (Excel.Range)firstSheet.get_Range(cell_range, Type.Missing);
+                    currentRange = firstSheet.get_Range(cell_range, Type.Missing);
                 }
                 catch {
                     LogUpdate(-1, -1, "formatxlsx 6", false, true);
@@ -462,7 +462,7 @@ namespace MelleLor
                         cell_range = Convert.ToString(Convert.ToChar(j + Convert.ToInt16('A'))) + Convert.ToString(i + 2);
                         try
                         {
-                            currentRange = (Excel.Range)firstSheet.get_Range(cell_range, Type.Missing);
+                            currentRange = firstSheet.get_Range(cell_range, Type.Missing);
                             currentRange.HorizontalAlignment = Excel.XlHAlign.xlHAlignCenter;
                         }
                         catch {
@@ -596,7 +596,7 @@ namespace MelleLor
         /// Shows the add dialog again until a number not yet in the list is entered or the dialog
         /// is cancelled. At 4000 entries an OK acts like a cancel and adds nothing.
         /// </summary>
-        void ProccessAddItemToList()
+        void ProcessAddItemToList()
         {
             CreateTrimmedPNsList();
             EditItemForm eif = new EditItemForm("", "", "Добавить запись");
@@ -617,7 +617,7 @@ namespace MelleLor
                         }
                         PushUndoRedo(mainList.Items, GetItemsCount() - 1);
                         text_to_search = "";
-                        SearchAround();
+                        ResetSearch();
                         new_added_item = GetItemsCount() - 1;
 
                         // The new number is sent to the device only while a port is available; the
@@ -646,8 +646,8 @@ namespace MelleLor
             // The trimmed number list must be rebuilt before adding, because duplicate lookup
             // compares against it.
             CreateTrimmedPNsList();
-            ProccessAddItemToList();
-            SearchAround();
+            ProcessAddItemToList();
+            ResetSearch();
             Search(searchBox.Text, true);
             SelectMainList();
         }
@@ -655,7 +655,7 @@ namespace MelleLor
         /// <summary>
         /// The password stays shown while the button is held; MouseUp masks it again.
         /// </summary>
-        private void button1_MouseDown(object sender, MouseEventArgs e)
+        private void showPassButton_MouseDown(object sender, MouseEventArgs e)
         {
             passwordTB.PasswordChar = '\0';
         }
@@ -720,8 +720,8 @@ namespace MelleLor
                 }
                 else
                 {
-                    ProccessAddItemToList();
-                    SearchAround();
+                    ProcessAddItemToList();
+                    ResetSearch();
                     Search(searchBox.Text, true);
                 }
             }
@@ -894,7 +894,7 @@ namespace MelleLor
             trimmed_pns = mainList.Items.Cast<ListViewItem>().Select(item => item.Tag.ToString()).ToArray();
         }
 
-        int findAtList1(string pn)
+        int FindPnAtTrimmedList(string pn)
         {
             return Array.IndexOf(trimmed_pns, TrimPN(pn));
         }

@@ -15,33 +15,33 @@ namespace MelleLor
 
         /// <summary>
         /// Marks or steps through matches in the first two columns. A new, non-empty text, or
-        /// around set to true, rebuilds founded_indexes and greys out the cells that do not match.
+        /// rebuild set to true, rebuilds found_indexes and greys out the cells that do not match.
         /// Repeating the same text moves the selection to the next match after the current
         /// selection, and wraps to the first match once past the last. Empty text restores the
         /// default item style and leaves no matches. Everything runs through Invoke, so calls from
         /// worker threads reach the list on the UI thread.
         /// </summary>
-        private void Search(string text, bool around)
+        private void Search(string text, bool rebuild)
         {
             MethodInvoker method = new MethodInvoker(() =>
             {
                 // The lowered text is only what gets compared with text_to_search. The cell
                 // matching already ignores case.
                 text = text.ToLower();
-                if ((text_to_search != text && text != "") || around)
+                if ((text_to_search != text && text != "") || rebuild)
                 {
-                    founded_indexes = new List<int[]>();
+                    found_indexes = new List<int[]>();
 
-                    bool is_already_fonded = false;
+                    bool is_already_found = false;
 
                     for (var n = 0; n < GetItemsCount(); n++)
                     {
-                        is_already_fonded = false;
+                        is_already_found = false;
                         if (mainList.Items[n].SubItems[0].Text.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) != -1 && GetItemsCount() > 0 && text != "")
                         {
-                            int[] t = new int[2];
-                            t[0] = n;
-                            t[1] = 0;
+                            int[] match = new int[2];
+                            match[0] = n;
+                            match[1] = 0;
 
                             var def_back_color = mainList.Items[n].BackColor;
 
@@ -55,9 +55,9 @@ namespace MelleLor
                             mainList.Items[n].SubItems[1].BackColor = def_back_color;
                             mainList.Items[n].SubItems[2].BackColor = def_back_color;
 
-                            founded_indexes.Add(t);
+                            found_indexes.Add(match);
 
-                            is_already_fonded = true;
+                            is_already_found = true;
 
                             if (first_search)
                             {
@@ -85,9 +85,9 @@ namespace MelleLor
 
                         if (mainList.Items[n].SubItems[1].Text.IndexOf(text, StringComparison.CurrentCultureIgnoreCase) != -1 && GetItemsCount() > 0 && text != "")
                         {
-                            int[] t = new int[2];
-                            t[0] = n;
-                            t[1] = 1;
+                            int[] match = new int[2];
+                            match[0] = n;
+                            match[1] = 1;
 
                             var def_back_color = mainList.Items[n].BackColor;
 
@@ -101,9 +101,9 @@ namespace MelleLor
                             // Each row is listed once even when both columns match, so Count is
                             // the number of matching rows. Column 1 is added only when column 0
                             // did not match.
-                            if (!is_already_fonded)
+                            if (!is_already_found)
                             {
-                                founded_indexes.Add(t);
+                                found_indexes.Add(match);
                             }
 
                             if (first_search)
@@ -138,7 +138,7 @@ namespace MelleLor
                     if (text == "")
                     {
                         text_to_search = "";
-                        founded_indexes = new List<int[]>();
+                        found_indexes = new List<int[]>();
                         for (int i = 0; i < GetItemsCount(); i++)
                         {
                             mainList.Items[i].UseItemStyleForSubItems = true;
@@ -147,14 +147,14 @@ namespace MelleLor
                     }
                     else
                     {
-                        // _count counts matches skipped in this call. Once it reaches the total,
-                        // or the index runs past the end, the search wraps around.
-                        var _count = 0;
-                        while (last_search_index < founded_indexes.Count)
+                        // skipped_count counts matches skipped in this call. Once it reaches the
+                        // total, or the index runs past the end, the search wraps around.
+                        var skipped_count = 0;
+                        while (last_search_index < found_indexes.Count)
                         {
                             if (mainList.SelectedIndices.Count == 0)
                             {
-                                last_search_item_index = founded_indexes[last_search_index][0];
+                                last_search_item_index = found_indexes[last_search_index][0];
                                 mainList.EnsureVisible(last_search_item_index);
                                 mainList.Items[last_search_item_index].Selected = true;
                                 mainList.Select();
@@ -163,9 +163,9 @@ namespace MelleLor
 
                             // Only a match strictly below the current selection is taken, so
                             // pressing search again moves forward through the list.
-                            if (founded_indexes[last_search_index][0] > mainList.SelectedIndices[0])
+                            if (found_indexes[last_search_index][0] > mainList.SelectedIndices[0])
                             {
-                                last_search_item_index = founded_indexes[last_search_index][0];
+                                last_search_item_index = found_indexes[last_search_index][0];
                                 mainList.EnsureVisible(last_search_item_index);
 
                                 mainList.SelectedIndices.Clear();
@@ -175,17 +175,17 @@ namespace MelleLor
                             }
 
                             last_search_index++;
-                            _count++;
+                            skipped_count++;
                         }
-                        if (_count >= founded_indexes.Count || last_search_index >= founded_indexes.Count)
+                        if (skipped_count >= found_indexes.Count || last_search_index >= found_indexes.Count)
                         {
-                            if (founded_indexes.Count > 0)
+                            if (found_indexes.Count > 0)
                             {
                                 // Restarts at the first match and leaves the index at 1, so the
                                 // next step carries on from the second match.
                                 last_search_index = 0;
 
-                                last_search_item_index = founded_indexes[last_search_index][0];
+                                last_search_item_index = found_indexes[last_search_index][0];
                                 last_search_index++;
 
                                 mainList.EnsureVisible(last_search_item_index);
@@ -240,14 +240,13 @@ namespace MelleLor
             is_adding = true;
             if (GetItemsCount() > 0)
             {
-                List<LItem> names = new List<LItem>();
+                List<LItem> rows = new List<LItem>();
                 for (int i = 0; i < GetItemsCount(); i++)
                 {
-                    string number = TrimPN(mainList.Items[i].Text);
-                    names.Add(new LItem() { Name = mainList.Items[i].SubItems[1].Text, PhoneNumber = number, PhoneNumberShort = mainList.Items[i].Text, Index = i });
+                    rows.Add(new LItem() { Name = mainList.Items[i].SubItems[1].Text, TrimmedNumber = TrimPN(mainList.Items[i].Text), PhoneNumber = mainList.Items[i].Text, Index = i });
                 }
-                names.Sort(delegate (LItem a, LItem b) { return b.CompareTo(a); });
-                string i_number = names[0].PhoneNumber;
+                rows.Sort(delegate (LItem a, LItem b) { return b.CompareTo(a); });
+                string prev_number = rows[0].TrimmedNumber;
 
                 // All checks are cleared first, because the checked state is used below to mark
                 // rows for removal.
@@ -257,27 +256,27 @@ namespace MelleLor
                 }
                 for (int i = 1; i < GetItemsCount(); i++)
                 {
-                    if (names[i].PhoneNumber == i_number)
+                    if (rows[i].TrimmedNumber == prev_number)
                     {
                         // When the compared full text is no longer than the 10-digit key, the
                         // current row is the one marked. Otherwise the earlier row of the pair is
-                        // marked. Either way i_number keeps the same key, so a third equal row is
-                        // compared against it too.
-                        if (names[i].PhoneNumberShort.Length <= i_number.Length)
+                        // marked. Either way prev_number keeps the same key, so a third equal row
+                        // is compared against it too.
+                        if (rows[i].PhoneNumber.Length <= prev_number.Length)
                         {
-                            names[i].PhoneNumber = "";
-                            mainList.Items[names[i].Index].Checked = true;
+                            rows[i].TrimmedNumber = "";
+                            mainList.Items[rows[i].Index].Checked = true;
                             removed_count++;
                         }
                         else
                         {
-                            names[i - 1].PhoneNumber = "";
-                            mainList.Items[names[i - 1].Index].Checked = true;
+                            rows[i - 1].TrimmedNumber = "";
+                            mainList.Items[rows[i - 1].Index].Checked = true;
                             removed_count++;
                         }
                         continue;
                     }
-                    i_number = names[i].PhoneNumber;
+                    prev_number = rows[i].TrimmedNumber;
                 }
 
                 mainList.BeginUpdate();
@@ -292,7 +291,7 @@ namespace MelleLor
 
                 mainList.EndUpdate();
 
-                names.Clear();
+                rows.Clear();
 
                 if (removed_count > 0)
                 {
@@ -366,7 +365,7 @@ namespace MelleLor
             {
                 if (e.KeyCode == Keys.F12)
                 {
-                    ProccessAddItemToList();
+                    ProcessAddItemToList();
                     e.SuppressKeyPress = true;
                 }
                 else
@@ -526,7 +525,6 @@ namespace MelleLor
                         {
                             if (Path.GetExtension(droppedFilePaths[0]) == ".xlsx" || Path.GetExtension(droppedFilePaths[0]) == ".txt")
                             {
-                                FileInfo fi = new FileInfo(droppedFilePaths[0]);
                                 e.Effect = DragDropEffects.All;
                                 RefreshActionLabel(Path.GetFileName(droppedFilePaths[0]) + "...");
                             }
@@ -535,7 +533,6 @@ namespace MelleLor
                         {
                             if (Path.GetExtension(droppedFilePaths[0]) == ".txt")
                             {
-                                FileInfo fi = new FileInfo(droppedFilePaths[0]);
                                 e.Effect = DragDropEffects.All;
                                 RefreshActionLabel(Path.GetFileName(droppedFilePaths[0]) + "...");
                             }
@@ -703,7 +700,7 @@ namespace MelleLor
 
         }
 
-        private void timer2_Tick(object sender, EventArgs e)
+        private void refreshMenuTimer_Tick(object sender, EventArgs e)
         {
             RefreshContextMenu();
         }
@@ -779,16 +776,16 @@ namespace MelleLor
         /// name, but only if it was available before the disconnect. An open failure marks the port
         /// unavailable. The list is auto-synced only after a wrong-password result.
         /// </summary>
-        private void timer3_Tick(object sender, EventArgs e)
+        private void reconnectTimer_Tick(object sender, EventArgs e)
         {
-            bool is_substitute = ComAvailable;
-            timer3.Stop();
-            timer3.Enabled = false;
+            bool was_com_ok = ComAvailable;
+            reconnectTimer.Stop();
+            reconnectTimer.Enabled = false;
 
             Disconnect();
             com_name = devsel_form.com_name;
 
-            if (is_substitute == true)
+            if (was_com_ok == true)
             {
                 sp.PortName = com_name;
                 sp.BaudRate = 115200;
@@ -819,7 +816,7 @@ namespace MelleLor
                     if (res == RC4000_AuthResult.AuthWrong)
                     {
                         LogUpdate(-1, -1, "Пароль неправильный", false, true);
-                        StartSyncronizationStart(false);
+                        StartSynchronization(false);
                     }
                 }
             }
@@ -830,7 +827,7 @@ namespace MelleLor
         /// the sync is tried at most once. Each stored path is imported when its IMEI at the same
         /// position matches the current device. imeis is expected to be at least as long as paths.
         /// </summary>
-        private void StartSyncronizationStart(bool reading)
+        private void StartSynchronization(bool reading)
         {
             if (ComAvailable && IsAuthentificated && first_start)
             {
@@ -1034,27 +1031,27 @@ namespace MelleLor
         private void searchBox_TextChanged(object sender, EventArgs e)
         {
             Search(searchBox.Text, false);
-            matchesStatus.Text = "Совпадений: " + founded_indexes.Count.ToString();
-            if (founded_indexes.Count == 0)
+            matchesStatus.Text = "Совпадений: " + found_indexes.Count.ToString();
+            if (found_indexes.Count == 0)
             {
                 mainList.SelectedIndices.Clear();
                 return;
             }
             if (mainList.SelectedIndices.Count > 0)
             {
-                for (int i = 0; i < founded_indexes.Count; i++)
+                for (int i = 0; i < found_indexes.Count; i++)
                 {
-                    if (mainList.SelectedIndices[0] == founded_indexes[i][0])
+                    if (mainList.SelectedIndices[0] == found_indexes[i][0])
                     {
                         return;
                     }
                 }
             }
-            if (founded_indexes.Count > 0)
+            if (found_indexes.Count > 0)
             {
-                mainList.Items[founded_indexes[0][0]].Selected = true;
-                mainList.EnsureVisible(founded_indexes[0][0]);
-                mainList.Items[founded_indexes[0][0]].EnsureVisible();
+                mainList.Items[found_indexes[0][0]].Selected = true;
+                mainList.EnsureVisible(found_indexes[0][0]);
+                mainList.Items[found_indexes[0][0]].EnsureVisible();
                 searchBox.Focus();
             }
         }
@@ -1238,14 +1235,13 @@ namespace MelleLor
             firm_file = buffer;
             byte[] firm = new byte[60928];
             byte[] tmp_buf = new byte[128];
-            byte[] crc_buf = new byte[32];
+            byte[] seed_buf = new byte[32];
             byte[] crc_enc = new byte[477];
-            int i;
-            for (i = 0; i < 32; i++)
+            for (int i = 0; i < 32; i++)
             {
-                crc_buf[i] = buffer[1024 + i];
+                seed_buf[i] = buffer[1024 + i];
             }
-            prepare_key(crc_buf, 32, &key);
+            prepare_key(seed_buf, 32, &key);
             int cur = 0;
             tmp_buf = new byte[1024];
             Array.Copy(buffer, 0, tmp_buf, 0, 1024);
@@ -1283,7 +1279,7 @@ namespace MelleLor
                 cur += 128;
             }
             data.hex = firm;
-            data.seed = crc_buf;
+            data.seed = seed_buf;
             data.crc = crc_enc;
 
             return data;

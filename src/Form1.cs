@@ -51,7 +51,7 @@ namespace MelleLor
         bool delete_checked_after;
         int pns_to_delete;
         volatile bool is_removing = false;
-        volatile bool can_write_pn = false;
+        volatile bool awaiting_delete_reply = false;
         volatile bool delete_this_action = false;
         volatile int index_to_pn_exch = 0;
         Thread backPnExchangeThread;
@@ -63,7 +63,7 @@ namespace MelleLor
         bool check_all = false;
         ExpectedResponses expected_response = ExpectedResponses.NoResponse;
         TimerActions timer_action;
-        int timer_act_div = 0;
+        int timer_action_step = 0;
         long reading_address = 0;
         long writing_address = 0;
         int pn_deleted_count = 0;
@@ -72,7 +72,7 @@ namespace MelleLor
         ListViewItem[] items_array;
         int items_array_pnt = 0;
         PnArray pnArray;
-        List<int[]> founded_indexes;
+        List<int[]> found_indexes;
         int last_search_index;
         int last_search_item_index = 0;
         string text_to_search = "";
@@ -82,11 +82,11 @@ namespace MelleLor
         byte crc8;
         byte CRC8POLY = 0x36;
         byte[] firm_file = null;
-        SolidBrush foundedItemBrush = new SolidBrush(Color.Yellow);
+        SolidBrush foundItemBrush = new SolidBrush(Color.Yellow);
         SolidBrush defaultItemBrush = new SolidBrush(Color.White);
         SolidBrush defaultItemTextBrush = new SolidBrush(Color.Black);
-        SolidBrush foundedItemTextBrush = new SolidBrush(Color.Red);
-        PointF defaultItemTExtPoint = new PointF(0, 0);
+        SolidBrush foundItemTextBrush = new SolidBrush(Color.Red);
+        PointF defaultItemTextPoint = new PointF(0, 0);
         int sortColumn = -1;
 
         System.ComponentModel.IContainer components;
@@ -143,7 +143,7 @@ namespace MelleLor
         System.Windows.Forms.Label operatorLabel;
         System.Windows.Forms.Label deviceModeLabel;
         System.Windows.Forms.Label pnCountLabel;
-        System.Windows.Forms.Label nelQualityLabel;
+        System.Windows.Forms.Label netQualityLabel;
         System.Windows.Forms.Button cancelButton;
         System.Windows.Forms.Button uploadButton;
         System.Windows.Forms.Button downloadButton;
@@ -165,7 +165,7 @@ namespace MelleLor
         System.Windows.Forms.Button undoButton;
         System.Windows.Forms.ToolStripStatusLabel actionStatus;
         System.Windows.Forms.Label fwLabel;
-        System.Windows.Forms.Timer timer1;
+        System.Windows.Forms.Timer actionTimer;
         System.Windows.Forms.GroupBox ussdGroup;
         System.Windows.Forms.TextBox ussdTB;
         System.Windows.Forms.Button sendUSSDbutton;
@@ -199,12 +199,12 @@ namespace MelleLor
         System.Windows.Forms.Button pasteButton;
         System.Windows.Forms.Button cutButton;
         System.Windows.Forms.Button copyButton;
-        System.Windows.Forms.Timer timer2;
+        System.Windows.Forms.Timer refreshMenuTimer;
         System.Windows.Forms.ToolStripStatusLabel authStatus;
         System.Windows.Forms.ToolStripSeparator toolStripMenuItem9;
         System.Windows.Forms.ToolStripMenuItem authMenu;
         System.Windows.Forms.Timer authTimer;
-        System.Windows.Forms.Timer timer3;
+        System.Windows.Forms.Timer reconnectTimer;
         System.Windows.Forms.Timer reAuthTimer;
         System.Windows.Forms.ToolStripMenuItem firmwareUpgradeMenu;
         System.Windows.Forms.OpenFileDialog firmDialog;
@@ -344,7 +344,7 @@ namespace MelleLor
         {
             this.Invoke((MethodInvoker)delegate ()
             {
-                nelQualityLabel.Text = "Сеть: " + s;
+                netQualityLabel.Text = "Сеть: " + s;
             });
         }
 
@@ -407,7 +407,7 @@ namespace MelleLor
         /// negative input makes the modulo results negative, so the zero padding and the output
         /// will not line up.
         /// </summary>
-        private string ConvertSecondsStringToDateTime(int d, bool days)
+        private string ConvertSecondsToTimeString(int d, bool days)
         {
             string output = "";
             int secs = d % 60;
@@ -436,8 +436,8 @@ namespace MelleLor
         {
             this.Invoke((MethodInvoker)delegate ()
             {
-                this.loadTimeLabel.Text = "Время нагрузки: "+ ConvertSecondsStringToDateTime(s,true);
-                RefreshTimeTB(ConvertSecondsStringToDateTime(s, true));
+                this.loadTimeLabel.Text = "Время нагрузки: "+ ConvertSecondsToTimeString(s,true);
+                RefreshTimeTB(ConvertSecondsToTimeString(s, true));
             });
         }
 

@@ -85,7 +85,7 @@ namespace MelleLor
             this.sendButton.TabIndex = 5;
             this.sendButton.Text = "Отправить";
             this.sendButton.UseSelectable = true;
-            this.sendButton.Click += new System.EventHandler(this.callButton_Click);
+            this.sendButton.Click += new System.EventHandler(this.sendButton_Click);
             // 
             // cancelButton
             // 

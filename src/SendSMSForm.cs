@@ -31,7 +31,7 @@ namespace MelleLor
         }
 
         /// <summary>
-        /// Either a "4" or an "error" reply sets wait_resp to true, which callButton_Click reads as
+        /// Either a "4" or an "error" reply sets wait_resp to true, which sendButton_Click reads as
         /// a failure, shows the failure and re-enables sending, also when it comes after the text.
         /// A "+cmgs:" or "SMS SND" reply clears it and re-enables sending. Replies build up in
         /// received until one of these markers is in it.
@@ -117,7 +117,7 @@ namespace MelleLor
                 (c >= 'a' && c <= 'z') || (c >= 'A' && c <= 'Z');
         }
 
-        private void callButton_Click(object sender, EventArgs e)
+        private void sendButton_Click(object sender, EventArgs e)
         {
             Boolean valid = true;
             int i = 0;

@@ -17,7 +17,7 @@ namespace MelleLor
     }
 
     /// <summary>
-    /// What timer1_Tick does when the action timer fires.
+    /// What actionTimer_Tick does when the action timer fires.
     /// </summary>
     enum TimerActions
     {
@@ -72,18 +72,18 @@ namespace MelleLor
     }
 
     /// <summary>
-    /// A row of the list as the duplicate removal sorts it; rows compare by PhoneNumber.
+    /// A row of the list as the duplicate removal sorts it; rows compare by TrimmedNumber.
     /// </summary>
     class LItem : IComparable<LItem>
     {
         public string Name { get; set; }
+        public string TrimmedNumber { get; set; }
         public string PhoneNumber { get; set; }
-        public string PhoneNumberShort { get; set; }
         public int Index { get; set; }
 
         public int CompareTo(LItem other)
         {
-            return String.Compare(PhoneNumber, other.PhoneNumber, StringComparison.Ordinal);
+            return String.Compare(TrimmedNumber, other.TrimmedNumber, StringComparison.Ordinal);
         }
     }
 

@@ -130,7 +130,6 @@ namespace MelleLor
 
         public void ClearStack()
         {
-            operations = null;
             operations = new UndoRedoItem[STACK_UNDOREDO_LEN];
             operations_count = 0;
             undo_count = 0;

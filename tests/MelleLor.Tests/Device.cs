@@ -119,7 +119,7 @@ namespace MelleLor.Tests
         public static void Settled(this App app)
         {
             app.Wait(() => app.Get<Label>("pnCountLabel").Text != "" && !app.Get<bool>("first_start")
-                && !app.Get<System.Windows.Forms.Timer>("timer1").Enabled && !app.Get<bool>("is_reading") && !app.Get<bool>("is_writing"));
+                && !app.Get<System.Windows.Forms.Timer>("actionTimer").Enabled && !app.Get<bool>("is_reading") && !app.Get<bool>("is_writing"));
         }
 
         public static void ChoosePort(this App app)

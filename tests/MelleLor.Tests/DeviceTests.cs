@@ -19,7 +19,7 @@ namespace MelleLor.Tests
         public void Dispose()
         {
             // A job's last step on the timer would find the port closed and log the port lost.
-            try { app.Wait(() => !app.Get<Timer>("timer1").Enabled && !app.Get<Timer>("authTimer").Enabled, true, 5000); } catch (TimeoutException) { }
+            try { app.Wait(() => !app.Get<Timer>("actionTimer").Enabled && !app.Get<Timer>("authTimer").Enabled, true, 5000); } catch (TimeoutException) { }
             app.Disconnect();
         }
 
@@ -135,7 +135,7 @@ namespace MelleLor.Tests
                 Assert.Equal("IMEI: 861234567890123", Text("imeiLabel"));
                 Assert.Equal("Версия ПО: 1.0.3", Text("fwLabel"));
                 Assert.Equal("Количество номеров: 2", Text("pnCountLabel"));
-                Assert.Equal("Сеть: 9", Text("nelQualityLabel"));
+                Assert.Equal("Сеть: 9", Text("netQualityLabel"));
                 Assert.Equal("Время нагрузки: 0,00:00:06", Text("loadTimeLabel"));
                 app.Wait(() => Text("deviceModeLabel") == "Режим работы: нормальный" && Text("passwordTB") == "1111");
                 Assert.Equal(0, app.Ui(() => app.Get<ComboBox>("modeSelector").SelectedIndex));
@@ -304,7 +304,7 @@ namespace MelleLor.Tests
             Assert.Contains("Запрос *102# отправлен\nОперация отменена", app.Log);
             Assert.Equal("Отмена", app.Status("actionStatus"));
             Assert.False(app.Get<bool>("is_writing"));
-            Assert.False(app.Get<Timer>("timer1").Enabled);
+            Assert.False(app.Get<Timer>("actionTimer").Enabled);
             Assert.True(DevicePanels && Enabled("relayButton"));
             device.Sent("RX GT+LOCKSIMCOM=0");
             device.Sent("TX +USSD: ");                         // the late answer, before the port closes

@@ -41,7 +41,7 @@ namespace MelleLor.Tests
                 Clipboard.Clear();
             });
             app.Call("PushUndoRedo", List.Items, -1);
-            app.Call("SearchAround");
+            app.Call("ResetSearch");
         }
 
         // ---- helpers ----

@@ -34,8 +34,8 @@ namespace MelleLor.Tests
         [Fact]
         public void LoadTimeIsShownWithDaysAndCheckedFieldByField()
         {
-            Assert.Equal("1,01:01:01", app.Call("ConvertSecondsStringToDateTime", 90061, true));
-            Assert.Equal("01:01:01", app.Call("ConvertSecondsStringToDateTime", 90061, false));
+            Assert.Equal("1,01:01:01", app.Call("ConvertSecondsToTimeString", 90061, true));
+            Assert.Equal("01:01:01", app.Call("ConvertSecondsToTimeString", 90061, false));
             var tb = app.Get<MaskedTextBox>("loadTimeTB");
             foreach (var c in new[] { ("00,00:00:06", true), ("99,23:59:59", true), ("00,25:00:00", false),
                                       ("00,00:60:00", false), ("00,00:00:00", false) })

@@ -256,7 +256,7 @@ namespace MelleLor.Tests
             app.Connect();
             app.Wait(() => app.Get<TextBoxBase>("passwordTB").Text == "1111");
             System.Threading.Thread.Sleep(400);                      // the sync starts 300 ms after that reply
-            app.Wait(() => !app.Get<Timer>("timer1").Enabled);
+            app.Wait(() => !app.Get<Timer>("actionTimer").Enabled);
         }
 
         Form OpenSettings()
