@@ -1,6 +1,6 @@
 namespace MelleLor {
     partial class Form1 {
-        // The designer's `components` field and Dispose stand in Form1.cs and
+        // The designer's `components` field and Dispose are in Form1.cs and
         // Form1.SearchAndFirmware.cs.
 
         #region Код, автоматически созданный конструктором форм Windows

@@ -10,7 +10,7 @@ namespace MelleLor
     {
         private SerialPort sp;
         private string received = "";
-        private bool wait_resp = false;
+        private bool send_failed = false;
 
         public SendSMSForm(SerialPort s)
         {
@@ -31,8 +31,8 @@ namespace MelleLor
         }
 
         /// <summary>
-        /// Either a "4" or an "error" reply sets wait_resp to true, which sendButton_Click reads as
-        /// a failure, shows the failure and re-enables sending, also when it comes after the text.
+        /// Either a "4" or an "error" reply sets send_failed, which sendButton_Click reads as a
+        /// failure, shows the failure and re-enables sending, also when it comes after the text.
         /// A "+cmgs:" or "SMS SND" reply clears it and re-enables sending. Replies build up in
         /// received until one of these markers is in it.
         /// </summary>
@@ -43,20 +43,20 @@ namespace MelleLor
             {
                 if (received.Contains("+ATRESP: \"4\""))
                 {
-                    wait_resp = true;
+                    send_failed = true;
                     SetFormBehavior("SMS не отправлено");
                     SetSendButtonEnabled(true);
                 }
                 else if (received.Contains("+ATRESP: \"error\""))
                 {
-                    wait_resp = true;
+                    send_failed = true;
                     SetFormBehavior("SMS не отправлено");
                     SetSendButtonEnabled(true);
                 }
                 else if (received.Contains("+ATRESP: \"+cmgs: ") ||
                     received.Contains("+GT: SMS SND"))
                 {
-                    wait_resp = false;
+                    send_failed = false;
                     // SetFormBehavior marshals through Invoke because this handler runs on the
                     // serial port's thread, not the UI thread.
                     SetFormBehavior("SMS отправлено!");
@@ -120,9 +120,8 @@ namespace MelleLor
         private void sendButton_Click(object sender, EventArgs e)
         {
             Boolean valid = true;
-            int i = 0;
 
-            for (i = 0; i < smsBox.Text.Length; i++)
+            for (int i = 0; i < smsBox.Text.Length; i++)
             {
                 if (!IsAllowedSmsChar(smsBox.Text[i]))
                 {
@@ -136,20 +135,19 @@ namespace MelleLor
                 return;
             }
 
-            wait_resp = false;
+            send_failed = false;
 
             SetFormBehavior("Отправка...");
 
-            string cmd;
-            cmd = "GT+AT={AT+CMGS=\"" + pnEdit.Text + "\"" + "}";
+            string cmd = "GT+AT={AT+CMGS=\"" + pnEdit.Text + "\"" + "}";
             sp.WriteLine(cmd);
 
             // Sleeping blocks the UI thread for one second. Meanwhile DataReceivedHandler runs on
-            // the serial thread and can set wait_resp; a "4" or "error" reply arriving in this
+            // the serial thread and can set send_failed; a "4" or "error" reply arriving in this
             // window stops the send before the text is written.
             Thread.Sleep(1000);
 
-            if(wait_resp == true)
+            if(send_failed == true)
             {
                 SetFormBehavior("SMS не отправлено");
                 return;
