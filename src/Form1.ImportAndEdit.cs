@@ -1121,23 +1121,23 @@ namespace MelleLor
         {
             if (mainList.SelectedItems.Count > 0)
             {
-                EditItemForm item = new EditItemForm(mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text, mainList.SelectedItems[0].SubItems[1].Text, "Редактировать запись");
+                EditItemForm edit_form = new EditItemForm(mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text, mainList.SelectedItems[0].SubItems[1].Text, "Редактировать запись");
 
-                DialogResult dr = item.ShowDialog();
+                DialogResult dr = edit_form.ShowDialog();
                 if (dr == DialogResult.OK)
                 {
                     PushUndoRedo(mainList.Items, mainList.SelectedIndices[0]);
-                    if (item.pnEdit.Text != mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text)
+                    if (edit_form.pnEdit.Text != mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text)
                     {
                         if (ComAvailable && IsAuthentificated)
                         {
 
                             index_to_pn_exch = mainList.SelectedIndices[0];
                             pn_source = mainList.SelectedItems[0].SubItems[(int)Columns.PHONE_NUMBER].Text;
-                            pn_destination = item.pnEdit.Text;
+                            pn_destination = edit_form.pnEdit.Text;
                             ExchPnBackStart();
                         }
-                        ListViewItem new_item = CreateItem(item.pnEdit.Text, item.nameEdit.Text, "Нет");
+                        ListViewItem new_item = CreateItem(edit_form.pnEdit.Text, edit_form.nameEdit.Text, "Нет");
                         int index_to_change = mainList.SelectedItems[0].Index;
                         // The row is removed and re-inserted at the same index so that its
                         // position in the list does not change.
@@ -1149,9 +1149,9 @@ namespace MelleLor
                         mainList.SelectedItems[0].SubItems[2].BackColor = gray_color;
                         PushUndoRedo(mainList.Items, index_to_change);
                     }
-                    else if (item.nameEdit.Text != mainList.SelectedItems[0].SubItems[1].Text)
+                    else if (edit_form.nameEdit.Text != mainList.SelectedItems[0].SubItems[1].Text)
                     {
-                        ListViewItem new_item = CreateItem(item.pnEdit.Text, item.nameEdit.Text, mainList.SelectedItems[0].SubItems[(int)Columns.ADDED].Text);
+                        ListViewItem new_item = CreateItem(edit_form.pnEdit.Text, edit_form.nameEdit.Text, mainList.SelectedItems[0].SubItems[(int)Columns.ADDED].Text);
                         int index_to_change = mainList.SelectedItems[0].Index;
                         RemoveItem(index_to_change);
                         InsertItem(index_to_change, new_item);
