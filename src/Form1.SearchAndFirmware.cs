@@ -281,11 +281,11 @@ namespace MelleLor
 
                 mainList.BeginUpdate();
 
-                // Always removes the first checked index, because each removal shifts the
-                // remaining indices.
-                while (mainList.CheckedItems.Count > 0)
+                // Goes from the last row up, so each removal leaves the rows still to be read
+                // where they were.
+                for (int i = GetItemsCount() - 1; i >= 0; i--)
                 {
-                    RemoveItem(mainList.CheckedIndices[0]);
+                    if (mainList.Items[i].Checked) RemoveItem(i);
                 }
 
 

@@ -192,23 +192,19 @@ namespace MelleLor.Tests
             Assert.Equal("1/3", Label("selectedItemStatus"));
         }
 
-        /// <summary>
-        /// One duplicate pair per run: Mono's ListView leaves CheckedIndices stale between
-        /// BeginUpdate and EndUpdate, so the handler's loop that removes a second checked row by
-        /// its index fails there (it does not on Windows).
-        /// </summary>
         [Fact]
         public void RemoveDuplicatesMatchesTheLastTenDigitsAndKeepsOne()
         {
-            // 89261234567 shares only its last 8 digits with the +7/8 pair: a different number.
-            Seed("+79161234567", "89261234567", "89161234567");
+            // 89261234567 shares only its last 8 digits with the +7/8 pairs: a different number.
+            Seed("+79161234567", "89161234567", "89261234567", "+79031112233", "89031112233");
             app.Call("найтиToolStripMenuItem1_Click", null, EventArgs.Empty);
-            Assert.Equal(2, app.Rows.Length);
-            Assert.Single(Numbers, n => n.EndsWith("9161234567"));
-            Assert.Contains("89261234567", Numbers);
-            Assert.Contains("Завершено. Удалено 1 дубликатов!", app.Log);
-            app.Call("undoButton_Click", null, EventArgs.Empty);
             Assert.Equal(3, app.Rows.Length);
+            Assert.Single(Numbers, n => n.EndsWith("9161234567"));
+            Assert.Single(Numbers, n => n.EndsWith("9031112233"));
+            Assert.Contains("89261234567", Numbers);
+            Assert.Contains("Завершено. Удалено 2 дубликатов!", app.Log);
+            app.Call("undoButton_Click", null, EventArgs.Empty);
+            Assert.Equal(5, app.Rows.Length);
 
             // Numbers of exactly eight digits take the handler's other branch.
             app.Call("clearAllButton_Click", null, EventArgs.Empty);
