@@ -211,7 +211,7 @@ namespace MelleLor
 
            for (int i = 0; i < mainList.SelectedItems.Count; i++)
            {
-               clp += mainList.SelectedItems[i].Text + "\t" + mainList.SelectedItems[i].SubItems[1].Text + Environment.NewLine;
+               clp += mainList.SelectedItems[i].Text + "\t" + mainList.SelectedItems[i].SubItems[1].Text + "\r\n";
            }
 
            if(clp != "")

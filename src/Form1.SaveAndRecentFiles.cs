@@ -854,7 +854,7 @@ namespace MelleLor
             {
                 // Each selected entry is copied as "number<TAB>name" on its own line, which pastes
                 // into spreadsheets as two columns.
-                selection += mainList.SelectedItems[i].Text + "\t" + mainList.SelectedItems[i].SubItems[1].Text + Environment.NewLine;
+                selection += mainList.SelectedItems[i].Text + "\t" + mainList.SelectedItems[i].SubItems[1].Text + "\r\n";
             }
             if (selection != "")
             {

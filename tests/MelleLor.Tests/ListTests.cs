@@ -150,19 +150,22 @@ namespace MelleLor.Tests
         }
 
         [Fact]
-        public void CopyAndCutPutNumberTabNameLinesOnTheClipboard()
+        public void CopyAndCutPutNumberTabNameLinesThatPasteBringsBack()
         {
             Seed("+79990000001", "+79990000002", "+79990000003");
             app.Select(0, 2);
             app.Call("copyMenu_Click", null, EventArgs.Empty);
-            string nl = Environment.NewLine;
-            Assert.Equal("+79990000001\tИмя +79990000001" + nl + "+79990000003\tИмя +79990000003" + nl, ClipboardText);
+            string lines = "+79990000001\tИмя +79990000001\r\n+79990000003\tИмя +79990000003\r\n";
+            Assert.Equal(lines, ClipboardText);
             Assert.Equal("Скопировано", Label("actionStatus"));
 
-            app.Select(1);
             app.Call("cutMenu_Click", null, EventArgs.Empty);
-            Assert.Equal("+79990000002\tИмя +79990000002" + nl, ClipboardText);
-            Assert.Equal(new[] { "+79990000001", "+79990000003" }, Numbers);
+            Assert.Equal(lines, ClipboardText);
+            Assert.Equal(new[] { "+79990000002" }, Numbers);
+
+            app.Call("pasteMenu_Click", null, EventArgs.Empty);
+            Assert.Equal(new[] { "+79990000002", "+79990000001", "+79990000003" }, Numbers);
+            Assert.Equal(new[] { "Имя +79990000001", "Имя +79990000003" }, app.Rows.Skip(1).Select(r => r[1]));
         }
 
         [Fact]
